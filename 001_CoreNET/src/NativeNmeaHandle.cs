@@ -1,0 +1,56 @@
+using System;
+
+using NativeBindings;
+
+
+namespace CoreNET
+{
+    public unsafe partial class NativeNmeaHandle : IDisposable
+    {
+        private bool m_Destroy;
+        private bool m_LogTrace;
+        private CNMEAString* m_pNative;
+
+        /// <summary>
+        /// Returns the raw native pointer without any check; callers test HasValidPtr first.
+        /// </summary>
+        internal CNMEAString* GetNativePtr()
+        {
+            return m_pNative;
+        }
+
+        internal bool HasValidPtr()
+        {
+            return null != m_pNative;
+        }
+
+        internal virtual void OnPreDestroyNative()
+        {
+        }
+
+        /// <summary>
+        /// The disposing flag chooses between two cleanup paths, xz for an explicit Dispose and xy
+        /// for finalization.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                xz();
+            }
+            else
+            {
+                xy();
+            }
+        }
+
+        /// <summary>
+        /// Finalization is suppressed only after the explicit cleanup path has run.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Runtime.ExceptionServices;
+using NativeBindings;
+using System.Runtime.InteropServices;
+using System.Security;
+
+namespace CoreNET
+{
+	public partial class NativeSerialModeBase : IDisposable
+	{
+		private bool m_Destroy;
+
+		private bool m_LogTrace;
+
+		private unsafe CSerialMode* m_pNative;
+
+		internal unsafe CSerialMode* GetNativePtr()
+		{
+			return this.m_pNative;
+		}
+
+		internal virtual void OnPreDestroyNative()
+		{
+		}
+
+		/// <summary>
+		/// With this attribute, access violations raised in native cleanup can be caught here
+		/// instead of ending the process.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			// Dispose(true) runs only the managed cleanup and Dispose(false) only the native one;
+			// this routing decides which cleanup each path gets.
+			if (disposing)
+			{
+				this.DisposeManaged();
+			}
+			else
+			{
+				this.DisposeNative();
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
