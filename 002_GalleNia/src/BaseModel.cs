@@ -156,12 +156,12 @@ namespace GalleNia {
 				return defaultValue;
 		}
 
-		protected bool GetStatusProperty(string propName, bool defaultValue) {
+		protected bool GetStatusProperty(string propName, bool defValue = false) {
 			BoundValue boundValue;
 			if (m_Values != null && m_Values.TryGetValue(propName, out boundValue))
 				return boundValue.Status;
 			else
-				return defaultValue;
+				return defValue;
 		}
 
 		/// <summary>

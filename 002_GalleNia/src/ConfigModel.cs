@@ -338,7 +338,7 @@ namespace GalleNia
     private void DoOnShowLogFile(object arg)
     {
       // Opens Explorer on the trace folder, whether or not logging is on.
-      Process.Start("explorer", MainApp.BugTracePath);
+      Process.Start(new ProcessStartInfo("explorer", MainApp.BugTracePath) { UseShellExecute = true });
     }
 
     /// <summary>

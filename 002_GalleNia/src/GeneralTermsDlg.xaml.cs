@@ -40,18 +40,18 @@ namespace GalleNia
         {
             // A Hyperlink in a plain Window does not navigate by itself, so the clicked link opens
             // its own NavigateUri here.
-            Process.Start(((Hyperlink)e.Source).NavigateUri.ToString());
+            Process.Start(new ProcessStartInfo(((Hyperlink)e.Source).NavigateUri.ToString()) { UseShellExecute = true });
         }
 
         void OnLinkTerms(object arg)
         {
             // Process.Start with a URL opens it in the default browser.
-            Process.Start(Properties.Resources.URL_EVVOZO_TERMS);
+            Process.Start(new ProcessStartInfo(Properties.Resources.URL_EVVOZO_TERMS) { UseShellExecute = true });
         }
 
         void OnLinkPolicy(object arg)
         {
-            Process.Start(Properties.Resources.URL_EVVOZO_POLICY);
+            Process.Start(new ProcessStartInfo(Properties.Resources.URL_EVVOZO_POLICY) { UseShellExecute = true });
         }
 
 

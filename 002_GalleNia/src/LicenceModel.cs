@@ -96,7 +96,7 @@ namespace GalleNia
 
             // ShowGeneralTerms and StartLicenceMail branch on this status, and the online handler
             // uses it to pick the full or the signup request.
-            newOrder.Status = orderPro ? LicInfo.LicStatus.FULL : LicInfo.LicStatus.SIGNUP;
+            newOrder.Status = orderPro ? LicInfo.LicStatus.Pro : LicInfo.LicStatus.SignUp;
             m_OrderInfo = newOrder;
 
             return true;
@@ -119,20 +119,20 @@ namespace GalleNia
             // The response action takes precedence over the licence flags. VERIFY_MAIL and
             // TRIAL_EXPIRED re-enable ordering even when the licence is locked, and they return
             // the status text so the caller shows it and closes the dialog.
-            if ( licInfo.Action == LicInfo.LicAction.VERIFY_MAIL )
+            if ( licInfo.Action == LicInfo.LicAction.ValidateMail )
             {
                 licStatus = LOC_STATUS_VERIFY;
                 m_StatusColor = COL_VALIDATE_MAIL;
                 canOrder = canSignup = true;
                 showOnClose = true;
             }
-            else if ( licInfo.Action == LicInfo.LicAction.WAIT_CONFIRM )
+            else if ( licInfo.Action == LicInfo.LicAction.WaitConfirm )
             {
                 licStatus = LOC_STATUS_CONFIRM;
                 m_StatusColor = COL_WAIT_CONFIRM;
                 canSignup = canOrder = false;
             }
-            else if ( licInfo.Action == LicInfo.LicAction.TRIAL_EXPIRED  )
+            else if ( licInfo.Action == LicInfo.LicAction.TrialExpired  )
             {
                 licStatus = LOC_STATUS_EXPIRED;
                 m_StatusColor = COL_LIC_LOCKED;
@@ -209,7 +209,7 @@ namespace GalleNia
         {
             if ( m_OrderInfo != null )
             {
-                bool isPro = LicInfo.LicStatus.FULL == m_OrderInfo.Status;
+                bool isPro = LicInfo.LicStatus.Pro == m_OrderInfo.Status;
                 if (ShowGeneralTerms( true, arg as Window ))
                 {
                     // The request blocks the UI thread, so a wait cursor is shown meanwhile;
@@ -287,9 +287,9 @@ namespace GalleNia
                 dlg.Owner = owner;
                 dlg.DataContext = appModel;
 
-                if ( LicInfo.LicStatus.FULL == m_OrderInfo.Status )
+                if ( LicInfo.LicStatus.Pro == m_OrderInfo.Status )
                     dlg.SetInfoText( online ? appModel.LOC_DLG_GTERMS_PRO_ONLINE : appModel.LOC_DLG_GTERMS_SEND_BY_MAIL );
-                else if ( LicInfo.LicStatus.SIGNUP == m_OrderInfo.Status )
+                else if ( LicInfo.LicStatus.SignUp == m_OrderInfo.Status )
                     dlg.SetInfoText( online ? appModel.LOC_DLG_GTERMS_SIGNUP_ONLINE : appModel.LOC_DLG_GTERMS_SEND_BY_MAIL );
                 else
                     return false;
@@ -309,7 +309,7 @@ namespace GalleNia
         private void StartLicenceMail(LicInfo licResponse)
         {
             // Requires m_OrderInfo to be set, so it must run before the caller clears it.
-            string btnName = m_OrderInfo.Status == LicInfo.LicStatus.FULL ? LOC_BTN_ORDER_PRO : LOC_BTN_SIGNUP;
+            string btnName = m_OrderInfo.Status == LicInfo.LicStatus.Pro ? LOC_BTN_ORDER_PRO : LOC_BTN_SIGNUP;
             string title = Properties.Resources.APP_TITLE + " - " + btnName;
             // LicKey3 and LicKey2 go into the mail as Base64 of their ASCII bytes; for example,
             // "AB" becomes "QUI=". Non-ASCII characters turn into '?' before encoding.
@@ -334,7 +334,7 @@ namespace GalleNia
                 // LicKey1 is the recipient. Subject and body are percent-escaped, so a space
                 // becomes %20 and a newline %0A. Any failure to start the mail handler is shown as
                 // a message instead of being thrown.
-                System.Diagnostics.Process.Start( "mailto: " + licResponse.LicKey1 + "?subject=" + Uri.EscapeDataString(title) + "&body=" + Uri.EscapeDataString(body));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo( "mailto: " + licResponse.LicKey1 + "?subject=" + Uri.EscapeDataString(title) + "&body=" + Uri.EscapeDataString(body)) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

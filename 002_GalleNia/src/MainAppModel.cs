@@ -1,6 +1,5 @@
 namespace GalleNia
 {
-    using CoreBase;
     using CoreNET;
     using System;
     using System.Collections.Generic;
@@ -148,7 +147,7 @@ namespace GalleNia
             Settings.Load(appSettingsPath, false);
             if (Settings.TraceLog)
             {
-                TraceLog.ActivateLog(MainApp.BugTracePath, true, LogLevel.Full);
+                TraceLog.ActivateLog(MainApp.BugTracePath, true, LogLevel.Verbose);
             }
 
             // The stored language is applied only when the language file loaded. Otherwise the

@@ -260,7 +260,7 @@ namespace GalleNia
             get 
             { 
                 // Falls back to the resource title until a value is stored.
-                return GetValueProperty<String>("AppTitle", Properties.Resources.APP_TITLE); 
+                return GetValueProperty("AppTitle", Properties.Resources.APP_TITLE); 
             } 
             private set 
             { 
@@ -271,7 +271,7 @@ namespace GalleNia
         { 
             get 
             { 
-                return GetValueProperty<String>("TogglePdfViewText", String.Empty); 
+                return GetValueProperty("TogglePdfViewText", String.Empty); 
             } 
             private set 
             { 

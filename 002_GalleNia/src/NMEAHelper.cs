@@ -20,14 +20,14 @@ namespace GalleNia
         /// </summary>
         static public string GetGPSQuality(GGAString gga)
         {
-            // The SBAS flag is worked out before the switch because the StandardPos case needs it
+            // The SBAS flag is worked out before the switch because the DGPSFix case needs it
             // to pick between two labels.
             if (null != gga)
             {
                 bool sbas = false;
-                if (GPSQualities.StandardPos == gga.GPSQuality)
+                if (GPSQualities.DGPSFix == gga.GPSQuality)
                 {
-                    // StandardPos fixes whose station ID lies in 120..151 inclusive are labelled
+                    // DGPSFix fixes whose station ID lies in 120..151 inclusive are labelled
                     // SBAS. Any other ID is labelled DGPS.
                     if (gga.DGPSStation >= 120 && gga.DGPSStation <= 151)
                     {
@@ -37,11 +37,11 @@ namespace GalleNia
 
                 switch (gga.GPSQuality)
                 {
-                    case GPSQualities.NaviInvalid:
+                    case GPSQualities.NoFix:
                         return MainApp.AppModel.LOC_GNSS_NO_FIX;
-                    case GPSQualities.GPS:
+                    case GPSQualities.GPSFix:
                         return GalleNia.Properties.Resources.QA_GPS_FIX;
-                    case GPSQualities.StandardPos:
+                    case GPSQualities.DGPSFix:
                         if (!sbas)
                         {
                             return GalleNia.Properties.Resources.QA_DGPS_FIX;
@@ -54,8 +54,8 @@ namespace GalleNia
                         return GalleNia.Properties.Resources.QA_RTK_FIXED;
                     case GPSQualities.RTKFloat:
                         return GalleNia.Properties.Resources.QA_RTK_FLOAT;
-                    // RTKSBAS shares its display text with SBAS fixes.
-                    case GPSQualities.RTKSBAS:
+                    // WAAS shares its display text with SBAS fixes.
+                    case GPSQualities.WAAS:
                         return GalleNia.Properties.Resources.QA_SBAS;
                     default:
                         return gga.GPSQuality.ToString();

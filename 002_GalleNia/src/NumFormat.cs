@@ -6,7 +6,7 @@ namespace GalleNia
     /// Shared number formatting, always culture-invariant so text written and read back uses '.' no
     /// matter what locale is set.
     /// </summary>
-    class NumFormat
+    static class NumFormat
     {
         internal static IFormatProvider NumFmtProvider
         {
@@ -20,7 +20,7 @@ namespace GalleNia
         /// precision 3 builds "{0:0.000}", so 2.5 gives "2.500". A precision of zero or below
         /// rounds to a whole number.
         /// </summary>
-        internal static string FormatDouble(double value, int precision)
+        internal static string FormatDouble(this double value, int precision)
         {
             if (precision > 0)
             {
@@ -29,6 +29,8 @@ namespace GalleNia
             }
             return string.Format(NumFmtProvider, "{0:0}", value);
         }
+
+        internal static string FormatDouble(this float value, int precision) => FormatDouble((double)value, precision);
 
         /// <summary>
         /// Null, empty or unparseable text gives 0.0, which cannot be told apart from a real zero.

@@ -19,7 +19,8 @@ namespace GalleNia {
         public enum ConnectAction {
             Connect,
             Disconnect,
-            Update
+            Update,
+            Change = Connect    // read by TerminalViewModel: the same value as Connect
         }
 
         private TerminalViewModel   m_TermModel;

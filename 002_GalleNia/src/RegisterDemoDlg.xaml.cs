@@ -20,6 +20,13 @@ namespace GalleNia
 
         internal short m_ResultButton = 0;
 
+        /// <summary>Values of m_ResultButton: 1 = OK (demo), 2 = Licence.</summary>
+        internal static class RegDemoButtons
+        {
+            internal const short BT_PURCHACE = 1;
+            internal const short BT_LICKEY = 2;
+        }
+
         // [ Init ]
 
         /// <summary>RegisterDemoDlg - Konstruktor</summary>
@@ -138,12 +145,12 @@ namespace GalleNia
 
         void OnLinkTerms(object arg)
         {
-            Process.Start(Properties.Resources.URL_EVVOZO_TERMS);
+            Process.Start(new ProcessStartInfo(Properties.Resources.URL_EVVOZO_TERMS) { UseShellExecute = true });
         }
 
         void OnLinkPolicy(object arg)
         {
-            Process.Start(Properties.Resources.URL_EVVOZO_POLICY);
+            Process.Start(new ProcessStartInfo(Properties.Resources.URL_EVVOZO_POLICY) { UseShellExecute = true });
         }
 
 

@@ -269,7 +269,7 @@ namespace GalleNia
         // ---------------------------------------------------------------
         private void OnLogoMouseUp( object sender, MouseEventArgs e )
         {
-            Process.Start( Properties.Resources.URL_EVVOZO );
+            Process.Start(new ProcessStartInfo(Properties.Resources.URL_EVVOZO) { UseShellExecute = true });
         }
         #endregion
     }

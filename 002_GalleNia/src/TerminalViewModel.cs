@@ -682,12 +682,12 @@ namespace GalleNia
                 {
                     // Unlike the whole-status reset, this requires strictly more than 60 seconds.
                     // Passing null resets only the fields of the missing sentence type.
-                    case NMEATypes.GGA: OnIpcGGAReceived(null); break;
-                    case NMEATypes.GST: OnIpcGSTReceived(null); break;
-                    case NMEATypes.GSA: OnIpcGSAReceived(null); break;
-                    case NMEATypes.HDT: OnIpcHDTReceived(null); break;
-                    case NMEATypes.RMC: OnIpcRMCReceived(null); break;
-                    case NMEATypes.NOV: OnIpcNOVReceived(null); break;
+                    case NMEATypes.Gga: OnIpcGGAReceived(null); break;
+                    case NMEATypes.Gst: OnIpcGSTReceived(null); break;
+                    case NMEATypes.Gsa: OnIpcGSAReceived(null); break;
+                    case NMEATypes.Hdt: OnIpcHDTReceived(null); break;
+                    case NMEATypes.Rmc: OnIpcRMCReceived(null); break;
+                    case NMEATypes.Nov: OnIpcNOVReceived(null); break;
                 }
             }
         }
@@ -719,7 +719,7 @@ namespace GalleNia
         private void OnIpcRawLineReceived(EDeviceSources dev, string data, bool wasBinary)
         {
             // no debugging console output
-            if (EDeviceSources.SimuFile != dev)
+            if (EDeviceSources.File != dev)
             {
                 UpdateRawLine(data, wasBinary);
             }
@@ -1108,7 +1108,7 @@ namespace GalleNia
 
                 // INSPVA fills position, attitude and velocity and shows the INS block; INSSTDEV
                 // only fills the deviations.
-                if (NOVType.INSPVA == nov.NovAtelType)
+                if (NOVType.InsPosVelo == nov.NovAtelType)
                 {
                     IsNovDataHidden = false;
                     VeloNorth = string.Format(nov.VeloNorth.FormatDouble(2));
@@ -1126,7 +1126,7 @@ namespace GalleNia
                     // Speed is multiplied by 3.6 and shown with one decimal, so 12.5 gives "45.0".
                     Speed = string.Format(NumFormat.NumFmtProvider, "{0:0.0}", nov.Speed * 3.6);
                 }
-                else if (NOVType.INSSTDEV == nov.NovAtelType)
+                else if (NOVType.InsStdDev == nov.NovAtelType)
                 {
                     DevVeloNorth = string.Format(nov.DevVeloNorth.FormatDouble(2));
                     DevVeloEast = string.Format(nov.DevVeloEast.FormatDouble(2));
@@ -1319,7 +1319,7 @@ namespace GalleNia
         /// only while connected. cmdText must not be null. The method returns false only for empty
         /// text.
         /// </summary>
-        public bool SendCommand(string cmdText, string cmdAck, bool addCRC)
+        public bool SendCommand(string cmdText, string cmdAck = null, bool addCRC = false)
         {
             if (cmdText.Length > 0)
             {
