@@ -91,7 +91,7 @@ namespace GalleNia
                 ushort m;
                 double s;
                 double l = lat.GetLatitude(out g, out m, out s);
-                if (l > 0)
+                if (l != 0)
                 {
                     // For example, g=8, m=5, s=3.5 gives 08° 05' 03.50" N. The invariant provider
                     // keeps '.' as the decimal separator whatever the user locale.
@@ -116,7 +116,7 @@ namespace GalleNia
                 ushort m;
                 double s;
                 double l = lng.GetLongitude(out g, out m, out s);
-                if (l > 0)
+                if (l != 0)
                 {
                     return string.Format(NumFormat.NumFmtProvider, "{0:00}° {1:00}' {2:00.00}\" {3}", g, m, s, l < 0 ? 'W' : 'E');
                 }
@@ -139,7 +139,7 @@ namespace GalleNia
         {
             if (null != alt)
             {
-                if (alt.Latitude > 0f)
+                if (alt.Latitude != 0f)
                 {
                     return string.Format(NumFormat.NumFmtProvider, "{0:0.00} m", alt.Height);
                 }

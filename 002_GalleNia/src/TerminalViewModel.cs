@@ -1326,10 +1326,10 @@ namespace GalleNia
                 string fullCommand = cmdText;
                 string fmtNow = DateTime.Now.ToString("[HH:mm:ss.fff] ");
 
-                // The checksum is appended as "*" plus uppercase hex without zero padding, so a
-                // value of 10 gives "*A".
+                // The checksum is appended as "*" plus two uppercase hex digits, so a value of 10
+                // gives "*0A".
                 if (addCRC)
-                    fullCommand = string.Format("{0}*{1:X}", fullCommand, NMEAString.CalculateCRC(cmdText));
+                    fullCommand = string.Format("{0}*{1:X2}", fullCommand, NMEAString.CalculateCRC(cmdText));
 
                 // immediately update dispay line
                 UpdateRawLine(fmtNow + fullCommand, false);

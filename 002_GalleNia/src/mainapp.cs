@@ -19,6 +19,8 @@ namespace GalleNia
         /// root.
         /// </summary>
         private string m_DataRoot = "C:/";
+        // Settings file named by -settings; every save writes the file that was loaded.
+        private string m_SettingsPath = null;
 
         #region singletons
 
@@ -63,7 +65,7 @@ namespace GalleNia
 
         internal static string AppSettingsXmlPath
         {
-            get { return Path.Combine(Current.m_DataRoot, "settings.xml"); }
+            get { return Current.m_SettingsPath ?? Path.Combine(Current.m_DataRoot, "settings.xml"); }
         }
 
         internal static string BugTracePath
@@ -181,6 +183,9 @@ namespace GalleNia
                 m_DataRoot = Path.Combine(tmpPath, "PrecisePositioningManagement", "EVVOZO-Terminal", "V1");
 
                 Directory.CreateDirectory(m_DataRoot);
+                // The languages file ships beside the program and is copied once into the data root.
+                if (!File.Exists(LanguagesXmlPath))
+                    File.Copy(Path.Combine(AppContext.BaseDirectory, "evvozo-terminal.languages.xml"), LanguagesXmlPath);
             }
             catch (Exception ex)
             {
@@ -206,6 +211,7 @@ namespace GalleNia
                 createDataRoot();
 
                 var startupArgs = new StartupArgs(e);
+                m_SettingsPath = startupArgs.PathAppSettings;
 
                 m_AppModel = new MainAppModel();
                 m_AppModel.Initialize(startupArgs.PathAppSettings);
