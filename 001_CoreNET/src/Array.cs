@@ -9,12 +9,12 @@ namespace CoreNET
 
 
         /// <summary>
-        /// For GeoTypes.East the first value is the easting and is stored in Y; every other type
-        /// stores it in X, so X stays northing/latitude either way.
+        /// For GeoTypes.Mathematic (east first) the first value is the easting and is stored in Y;
+        /// every other type stores it in X, so X stays northing/latitude either way.
         /// </summary>
         public Coord( GeoTypes type, double x_easting, double y_northing, double z )
         {
-            if ( type == GeoTypes.East )
+            if ( type == GeoTypes.Mathematic )
             {
                 xs = x_easting;
                 xr = y_northing;
@@ -82,8 +82,39 @@ namespace CoreNET
 
         }
 
+        /// <summary>
+        /// Latitude and longitude in degrees (south and west negative), altitude in metres.
+        /// </summary>
+        public CoordGeo( double lat, double lon, double alt )
+            : base( lat, lon, alt )
+        {
+        }
+
         public double Latitude { get => X; }
         public double Longitude { get => Y; }
+
+        /// <summary>
+        /// Returns the signed latitude; degrees, minutes and seconds are those of its magnitude.
+        /// </summary>
+        public double GetLatitude( out ushort deg, out ushort min, out double sec )
+        {
+            return ToDegMinSec( Latitude, out deg, out min, out sec );
+        }
+
+        public double GetLongitude( out ushort deg, out ushort min, out double sec )
+        {
+            return ToDegMinSec( Longitude, out deg, out min, out sec );
+        }
+
+        private static double ToDegMinSec( double value, out ushort deg, out ushort min, out double sec )
+        {
+            double abs = System.Math.Abs( value );
+            deg = (ushort)abs;
+            double minutes = ( abs - deg ) * 60.0;
+            min = (ushort)minutes;
+            sec = ( minutes - min ) * 60.0;
+            return value;
+        }
 
     }
 

@@ -110,7 +110,14 @@ namespace CoreNET
         RawData,
         NmeaData,
         RTCMData,
-        Command
+        Command,
+        // The names GalleNia uses: All applies a mask to every group, NMEA and NMEA2 are the
+        // sentence and raw-line groups under other names, BIN carries the binary logs
+        // (IpcGrpBIN: NovAtel).
+        All,
+        NMEA = NmeaData,
+        NMEA2 = RawData,
+        BIN = All + 1
     }
 
     /// <summary>

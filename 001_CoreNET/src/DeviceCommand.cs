@@ -22,6 +22,22 @@ namespace CoreNET
 
         }
 
+        /// <summary>
+        /// A command sent without waiting for a reply.
+        /// </summary>
+        public DeviceCommand(string sendCmd)
+        {
+            Create(sendCmd);
+        }
+
+        /// <summary>
+        /// A command acknowledged by a received line that begins with recvExpectedBegin.
+        /// </summary>
+        public DeviceCommand(string sendCmd, string recvExpectedBegin)
+        {
+            Create(sendCmd, recvExpectedBegin);
+        }
+
 
         /// <summary>
         /// Needs sendCmd and recvExpBegin to be non-null. When both optional strings are null, this

@@ -7,6 +7,11 @@ namespace CoreNET
 {
     public unsafe class GGAString : NMEAString
     {
+        internal GGAString(CGGAString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as a GGA object; it is valid only when the wrapped native
         /// object really is a GGA sentence.

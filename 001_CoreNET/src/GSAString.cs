@@ -5,6 +5,11 @@ namespace CoreNET
 {
     public unsafe class GSAString : NMEAString
     {
+        internal GSAString(CGSAString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as a GSA object; it is valid only when the wrapped native
         /// object really is a GSA sentence.

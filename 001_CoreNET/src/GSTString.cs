@@ -5,6 +5,11 @@ namespace CoreNET
 {
     public unsafe class GSTString : NMEAString
     {
+        internal GSTString(CGSTString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as a GST object; it is valid only when the wrapped native
         /// object really is a GST sentence.

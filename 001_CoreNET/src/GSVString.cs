@@ -5,6 +5,11 @@ namespace CoreNET
 {
     public unsafe class GSVString : NMEAString
     {
+        internal GSVString(CGSVString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as a GSV object; it is valid only when the wrapped native
         /// object really is a GSV sentence.

@@ -5,6 +5,11 @@ namespace CoreNET
 {
     public unsafe class HDTString : NMEAString
     {
+        internal HDTString(CHDTString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as an HDT object; it is valid only when the wrapped native
         /// object really is an HDT sentence.

@@ -17,6 +17,16 @@ namespace CoreNET
         /// </summary>
         private unsafe NativeBindings.CIpcNMEAClient* m_pNative;
         
+        /// <summary>
+        /// Creates the native client; its listeners hold a GCHandle to this wrapper, through which
+        /// Module1's Fire* bridges reach it.
+        /// </summary>
+        internal unsafe IpcClientBase()
+        {
+            m_pNative = NativeBindings.NativeModule.IpcClientCreate(GCHandle.ToIntPtr(GCHandle.Alloc(this)));
+            m_Destroy = true;
+        }
+
         internal unsafe NativeBindings.CIpcNMEAClient* GetNativePtr()
         {
             return m_pNative;
@@ -46,6 +56,13 @@ namespace CoreNET
             else
             {       // is called by destructor, only unmanaged Objects are valid
                 OnPreDestroyNative();
+            }
+            // the native client stops its connection and frees the handle to this wrapper
+            unsafe
+            {
+                if (m_Destroy && m_pNative != null)
+                    NativeBindings.NativeModule.IpcClientDelete(m_pNative);
+                m_pNative = null;
             }
         }
 

@@ -38,6 +38,7 @@ namespace CoreNET
         public const uint SUB_STATUS_NTRIP_FAILED   = 32u;
         public const uint SUB_STATUS_RTCM_REFSYS    = 64u;
         public const uint SUB_STATUS_DATA_MISSING   = 128u;
+        public const uint SUB_STATUS_BAUDRATES      = 256u;
 
     }
     // <<<<<<<<<<<<<<<<<<<<<<<<<<
@@ -103,6 +104,15 @@ namespace CoreNET
         // SUB_* definitions
         public const uint SUB_RTCM_RAW_DATA     = 1u;
 
+    }
+    // <<<<<<<<<<<<<<<<<<<<<<<<<<
+
+    // **************************************************
+    // *** NATIVE SUB Group:  CIpcGrpBIN ***
+    public class IpcGrpBIN
+    {
+        // SUB_* definitions: the parse-mode bit of the binary format
+        public const uint SUB_BIN_NOVATEL       = 2u;
     }
     // <<<<<<<<<<<<<<<<<<<<<<<<<<
 

@@ -738,6 +738,24 @@ namespace CoreNET
 		}
 
 		/// <summary>
+		/// Connects to an IpcNMEAServer; the notifications set so far are sent on connecting.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool StartClient(string host, ushort portNr)
+		{
+			if (!base.HasValidPtr() || null == host)
+				return false;
+			fixed (char* pHost = host)
+				return NativeModule.IpcClientStart(base.GetNativePtr(), pHost, portNr);
+		}
+
+		public unsafe void StopClient()
+		{
+			if (base.HasValidPtr())
+				NativeModule.IpcClientStop(base.GetNativePtr());
+		}
+
+		/// <summary>
 		/// U1 marshals the bool as a single byte to match the native return type.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]

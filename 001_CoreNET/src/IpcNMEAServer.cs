@@ -10,6 +10,29 @@ namespace CoreNET {
 	/// so a disposed or unset handle turns calls into no-ops or false/Offline results.
 	/// </summary>
 	public class IpcNMEAServer : NativeIpcHandle {
+		public unsafe void StopServer() {
+			if (HasValidPtr())
+				NativeModule.CIpcNMEAServer_StopServer(GetNativePtr());
+		}
+		[return: MarshalAs(UnmanagedType.I1)]
+		public unsafe bool StartPortReader(SerialMode mode) {
+			return HasValidPtr() && null != mode ? NativeModule.CNMEAServer_StartPortReader((CNMEAServer*)GetNativePtr(), mode.GetNativePtr()) : false;
+		}
+		/// <summary>
+		/// preferIpAddress: connect to the IP address when one is set and to the host name otherwise
+		/// (the precedence the terminal shows); false tries the host name first.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.I1)]
+		public unsafe bool StartTcpIpReader(TcpIpMode mode, [MarshalAs(UnmanagedType.I1)]bool preferIpAddress) {
+			return HasValidPtr() && null != mode ? NativeModule.CNMEAServer_StartTcpIpReader((CNMEAServer*)GetNativePtr(), mode.GetNativePtr(), preferIpAddress) : false;
+		}
+		/// <summary>
+		/// Writes the command's text to the open input; the clients get Sent, then ACK or NAK.
+		/// </summary>
+		public unsafe void SendCommand(DeviceCommand cmd) {
+			if (HasValidPtr() && null != cmd)
+				NativeModule.CNMEAServer_SendCommand((CNMEAServer*)GetNativePtr(), cmd.GetNativePtr());
+		}
 		public unsafe EDeviceSources InputSource { get { return HasValidPtr() ? (EDeviceSources)NativeModule.CNMEAServer_GetInputSource((CNMEAServer*)GetNativePtr()) : EDeviceSources.Offline; } }
 		[return: MarshalAs(UnmanagedType.I1)]
 		public unsafe bool StartServer(ushort portNr) {

@@ -28,7 +28,8 @@ namespace CoreNET {
 			Idle = 0,
 			ValidateMail,
 			WaitConfirm,
-			TrialExpired
+			TrialExpired,
+			Revoked
 		}
 
 		// ============================================ members ================================================
@@ -75,6 +76,7 @@ namespace CoreNET {
 				case (int)CLicInfo.LIC_ACTION.LIC_ACT_VALIDATE_MAIL: this.action = LicAction.ValidateMail; break;
 				case (int)CLicInfo.LIC_ACTION.LIC_ACT_WAIT_CONFIRM: this.action = LicAction.WaitConfirm; break;
 				case (int)CLicInfo.LIC_ACTION.LIC_ACT_TRIAL_EXPIRED: this.action = LicAction.TrialExpired; break;
+				case (int)CLicInfo.LIC_ACTION.LIC_ACT_REVOKED: this.action = LicAction.Revoked; break;
 				default: this.action = LicAction.Idle; break;
 			}
 
@@ -129,6 +131,7 @@ namespace CoreNET {
 				case LicAction.ValidateMail: native->action = (int)CLicInfo.LIC_ACTION.LIC_ACT_VALIDATE_MAIL; break;
 				case LicAction.WaitConfirm: native->action = (int)CLicInfo.LIC_ACTION.LIC_ACT_WAIT_CONFIRM; break;
 				case LicAction.TrialExpired: native->action = (int)CLicInfo.LIC_ACTION.LIC_ACT_TRIAL_EXPIRED; break;
+				case LicAction.Revoked: native->action = (int)CLicInfo.LIC_ACTION.LIC_ACT_REVOKED; break;
 				default: native->action = (int)CLicInfo.LIC_ACTION.LIC_ACT_IDLE; break;
 			}
 

@@ -7,6 +7,11 @@ using NativeBindings;
 namespace CoreNET {
 	public class Licence : NativeLicenceHandle {
 		LicInfo m_CurrLicInfo;
+
+		public Licence() {
+			m_CurrLicInfo = new LicInfo();
+		}
+
 		/// <summary>
 		/// A null path or a missing native handle skips the check, and the previous licence info is
 		/// returned unchanged.
@@ -45,6 +50,49 @@ namespace CoreNET {
 		public static bool IsTrialMode { [return: MarshalAs(UnmanagedType.I1)] get { return NativeModule.CLicence_IsTrialMode(); } }
 
 		public static bool IsProMode { [return: MarshalAs(UnmanagedType.I1)] get { return NativeModule.CLicence_IsProMode(); } }
+
+		public LicInfo RequestSignUpLicence(LicInfo licData, string path) {
+			return RequestLicence(licData, CLicInfo.LIC_STATUS.LIC_STAT_SIGNUP, path);
+		}
+
+		public LicInfo RequestFullLicence(LicInfo licData, string path) {
+			return RequestLicence(licData, CLicInfo.LIC_STATUS.LIC_STAT_PRO, path);
+		}
+
+		public LicInfo RequestDemoLicence(LicInfo.Applications appId, uint version, string path) {
+			LicInfo licData = new LicInfo();
+			licData.AppId = appId;
+			licData.InternVer = version;
+			return RequestLicence(licData, CLicInfo.LIC_STATUS.LIC_STAT_DEMO, path);
+		}
+
+		/// <summary>
+		/// Returns the request with the mail address (LicKey1), OS id (LicKey2) and machine id (LicKey3) for
+		/// a mailed request; the licence state and the file at path stay as they are.
+		/// </summary>
+		public unsafe LicInfo RequestOfflineLicence(LicInfo licData, string path) {
+			CLicInfo request = default;
+			LicInfo answer = new LicInfo();
+			answer.FromNative(NativeModule.CLicence_RequestOfflineLicence(GetNativePtr(), licData.GetNative(&request)));
+			NativeModule.CLicInfo_Reset(&request);
+			return answer;
+		}
+
+		/// <summary>
+		/// The server's answer becomes the current licence; a failed request (HttpError set) changes nothing.
+		/// </summary>
+		unsafe LicInfo RequestLicence(LicInfo licData, CLicInfo.LIC_STATUS wanted, string path) {
+			CLicInfo request = default;
+			LicInfo answer = new LicInfo();
+			IntPtr pwStr = Marshal.StringToHGlobalUni(path);
+			CLicInfo* pAnswer = NativeModule.CLicence_RequestLicence(GetNativePtr(), licData.GetNative(&request), wanted, (char*)pwStr.ToPointer());
+			answer.FromNative(pAnswer);
+			if (0 == answer.HttpError.Length)
+				m_CurrLicInfo.FromNative(pAnswer);
+			Marshal.FreeHGlobal(pwStr);
+			NativeModule.CLicInfo_Reset(&request);
+			return answer;
+		}
 
 		public LicInfo CurrentLicence {
 			get {

@@ -11,7 +11,11 @@ using System.Threading;
 using System.Numerics;
 using CoreNET;
 
-internal partial class Module1
+/// <summary>
+/// An older generation of the native functions: bodiless externs that nothing calls and that the CLR refuses to
+/// load, so they stay in a class of their own that nothing touches.
+/// </summary>
+internal partial class Module1Externs
 {
     [FixedAddressValueType]
     internal static b.Progress MainProgress;
@@ -1210,6 +1214,13 @@ internal partial class Module1
     internal unsafe extern static NativeBindings.CSerialMode* SerialModeConstruct(
       [MarshalAs(UnmanagedType.LPStruct)] NativeBindings.CSerialMode* _this);
 
+}
+
+/// <summary>
+/// The managed helpers of the module: the licence key check and the bridges that raise the IPC client events.
+/// </summary>
+internal partial class Module1
+{
     [return: MarshalAs(UnmanagedType.I1)]
     internal static unsafe bool IsLicenseValid(CoreNET.CGSSimpleRSA* h, string data, string licKey, string appVersion)
     {
@@ -1646,26 +1657,6 @@ internal partial class Module1
             lr(_param);
         }
     }
-    internal static void ThrowNestedLoadException(Exception innerException, Exception nestedException)
-    {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
-    }
-
-    internal static void ThrowModuleLoadException(string errorMessage)
-    {
-        throw new b.ModuleLoadException(errorMessage);
-    }
-
-    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
-    {
-        throw new b.ModuleLoadException(errorMessage, innerException);
-    }
-
-    internal static void RegisterUninitializer(EventHandler handler)
-    {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
-    }
-
     [SecuritySafeCritical]
     internal static unsafe System.Guid ToGuid(_GUID* guid)
     {
@@ -1676,302 +1667,5 @@ internal partial class Module1
                        *((byte*)guid + 10), *((byte*)guid + 11),
                        *((byte*)guid + 12), *((byte*)guid + 13),
                        *((byte*)guid + 14), *((byte*)guid + 15));
-    }
-
-    [return: MarshalAs(UnmanagedType.I1)]
-    internal static bool __scrt_is_safe_for_managed_code()
-    {
-        return (__scrt_native_dllmain_reason <= 1) ? false : true;
-    }
-
-    [SecuritySafeCritical]
-    internal static unsafe int KeepAliveCallback(void* cookie)
-    {
-        System.GC.KeepAlive(int.MaxValue);
-        return 0;
-    }
-    [return: MarshalAs(UnmanagedType.I1)]
-    [SecuritySafeCritical]
-    internal static bool IsStartupPending()
-    {
-        return (my() && !ja) || (mz() && !jh && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
-    }
-
-    [return: MarshalAs(UnmanagedType.I1)]
-    internal static bool IsInitialized()
-    {
-        return iy;
-    }
-    internal static void ResetFlagJc()
-    {
-        UnloadHandlerCount = 0;
-    }
-
-    internal static void ResetFlagIw()
-    {
-        UnloadGuard = 0;
-    }
-
-    internal static void ResetStartupComplete()
-    {
-        StartupComplete = false;
-    }
-
-    internal static void ResetUnloadProgress()
-    {
-        UnloadProgress = b.Progress.NotStarted;
-    }
-
-    internal static void ResetExitProgress()
-    {
-        ExitProgress = b.Progress.NotStarted;
-    }
-
-    internal static void ResetMainProgress()
-    {
-        MainProgress = b.Progress.NotStarted;
-    }
-
-    internal static void ResetSecondaryProgress()
-    {
-        SecondaryProgress = b.Progress.NotStarted;
-    }
-
-    [SecuritySafeCritical]
-    internal static unsafe void FailDefaultAppDomainInit(b.LanguageSupport* h)
-    {
-        SetLoadErrorMessage((u*)h, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        nc();
-    }
-    [SecurityCritical, DebuggerStepThrough]
-    internal static unsafe void RegisterUnloadEvents(b.LanguageSupport* h)
-    {
-        SetLoadErrorMessage((u*)h, "The C++ module failed to load during registration for the unload events.\n");
-        RegisterUninitializer(new EventHandler(Module1.OnUnloadRequested));
-    }
-
-    [SecurityCritical]
-    internal static void RunAppExitCallback()
-    {
-        _app_exit_callback();
-    }
-
-    [SecurityCritical]
-    internal static unsafe int OnProcessExit(void* cookie)
-    {
-        _exit_callback();
-        ja = false;
-        if (je)
-        {
-            _cexit();
-            __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-            je = false;
-        }
-        jh = false;
-        return 0;
-    }
-    [SecurityCritical, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), PrePrepareMethod]
-    internal static void OnUnloadRequested(object A_0, EventArgs A_1)
-    {
-        if ((UnloadHandlerCount != 0) && (Interlocked.Exchange(ref UnloadGuard, 1) == 0))
-        {
-            bool _local = Interlocked.Decrement(ref jb) == 0;
-            RunAppExitCallback();
-            if (_local)
-            {
-                nt();
-            }
-        }
-    }
-
-    [DebuggerStepThrough, SecurityCritical, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static unsafe void UnloadOnError(b.LanguageSupport* h, Exception innerException)
-    {
-        try
-        {
-            bool _local = Interlocked.Decrement(ref jb) == 0;
-            RunAppExitCallback();
-            if (_local)
-            {
-                nt();
-            }
-        }
-        catch (Exception exception)
-        {
-            ThrowNestedLoadException(innerException, exception);
-        }
-        catch
-        {
-            ThrowNestedLoadException(innerException, null);
-        }
-    }
-    [SecurityCritical]
-    internal static unsafe b.LanguageSupport* AllocLanguageSupportHandle(b.LanguageSupport* h)
-    {
-        AllocStringHandle((u*)h);
-        return h;
-    }
-
-    [SecurityCritical]
-    internal static unsafe void FreeLanguageSupportHandle(b.LanguageSupport* h)
-    {
-        FreeStringHandle((u*)h);
-    }
-    [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), SecurityCritical]
-    internal static unsafe void LoadModuleSafely(b.LanguageSupport* h)
-    {
-        bool _local = false;
-        RuntimeHelpers.PrepareConstrainedRegions();
-        try
-        {
-            SetLoadErrorMessage((u*)h, "The C++ module failed to load.\n");
-            RuntimeHelpers.PrepareConstrainedRegions();
-            try
-            {
-            }
-            finally
-            {
-                Interlocked.Increment(ref jb);
-                _local = true;
-            }
-
-            nq(h);
-        }
-        catch (Exception exception)
-        {
-            if (_local)
-            {
-                UnloadOnError(h, exception);
-            }
-            ThrowModuleLoadException(GetLoadErrorMessage((u*)h), exception);
-        }
-        catch
-        {
-            if (_local)
-            {
-                UnloadOnError(h, null);
-            }
-            ThrowModuleLoadException(GetLoadErrorMessage((u*)h), (Exception)null);
-        }
-    }
-
-    [SecuritySafeCritical]
-    internal static unsafe String GetLoadErrorMessage(u* h)
-    {
-        IntPtr _local1 = new IntPtr(*(int*)h);
-        GCHandle _local = (GCHandle)_local1;
-        String _local2 = (String)_local.Target;
-        return _local2;
-    }
-    [DebuggerStepThrough, SecurityCritical]
-    internal static unsafe u* SetLoadErrorMessage(u* h, string t)
-    {
-        IntPtr _local1 = new IntPtr(*(int*)h);
-        GCHandle _local = (GCHandle)_local1;
-        _local.Target = t;
-        return h;
-    }
-
-    [DebuggerStepThrough, SecuritySafeCritical]
-    internal static unsafe u* AllocStringHandle(u* h)
-    {
-        IntPtr _local1 = (IntPtr)GCHandle.Alloc(null);
-        *(int*)h = _local1.ToInt32();
-        return h;
-    }
-
-    [DebuggerStepThrough, SecurityCritical]
-    internal static unsafe ValueType GetExitHandleValue()
-    {
-        if (ExitHandleHolder != null)
-        {
-            IntPtr _local1 = new IntPtr(ExitHandleHolder);
-            return (ValueType)GCHandle.FromIntPtr(_local1);
-        }
-        return null;
-    }
-    [DebuggerStepThrough, SecurityCritical]
-    internal static unsafe void SetExitHandleValue(object value)
-    {
-        ExitHandleHolder = null;
-        of(value);
-    }
-
-    [SecurityCritical, DebuggerStepThrough]
-    [return: MarshalAs(UnmanagedType.I1)]
-    internal static bool HasExitHandle()
-    {
-        return og() != null;
-    }
-    [SecurityCritical, DebuggerStepThrough]
-    internal static void IncrementAtExitDepth()
-    {
-        if (!HasExitHandle())
-        {
-            SetExitHandleValue(new object());
-            AtExitDepth = 0;
-        }
-        AtExitDepth = AtExitDepth + 1;
-    }
-
-    [DebuggerStepThrough, SecurityCritical]
-    internal static void DecrementAtExitDepth()
-    {
-        AtExitDepth = AtExitDepth - 1;
-        if (AtExitDepth == 0)
-        {
-            oh();
-        }
-    }
-    [DebuggerStepThrough, SecurityCritical]
-    [return: MarshalAs(UnmanagedType.I1)]
-    internal static bool BeginAtExit()
-    {
-        IncrementAtExitDepth();
-        return HasExitHandle();
-    }
-    [SecurityCritical, DebuggerStepThrough]
-    internal static void EndAtExit()
-    {
-        DecrementAtExitDepth();
-    }
-
-    [SecurityCritical, DebuggerStepThrough]
-    internal static unsafe int _initatexit_m()
-    {
-        bool _local = true;
-        int _local2 = 0;
-        if (BeginAtExit() == _local)
-        {
-            IntPtr _local1 = Marshal.AllocHGlobal((IntPtr)128);
-            jr = (delegate*<void>*)EncodePointer((void*)_local1);
-            jv = jr;
-            js = 0x20u;
-            _local2 = 1;
-        }
-        return _local2;
-    }
-    [DebuggerStepThrough, SecurityCritical]
-    internal static unsafe int _initatexit_app_domain()
-    {
-        if (BeginAtExit())
-        {
-            IntPtr _local1 = Marshal.AllocHGlobal((IntPtr)128);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer((void*)_local1);
-            __onexitend_app_domain = __onexitbegin_app_domain;
-            __exit_list_size_app_domain = 0x20u;
-        }
-        return 1;
-    }
-    [DebuggerStepThrough]
-    internal static ModuleHandle GetThisModuleHandle()
-    {
-        return typeof(b.ThisModule).Module.ModuleHandle;
-    }
-    [DebuggerStepThrough, SecurityCritical]
-    internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
-    {
-        IntPtr _local = GetThisModuleHandle().ResolveMethodHandle((int)(void*)methodToken).GetFunctionPointer();
-        return (delegate*<void*>)_local.ToPointer();
     }
 }

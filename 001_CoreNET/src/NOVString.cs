@@ -7,6 +7,11 @@ namespace CoreNET
     // *** automatically generated v2.0.41.0 ***
     public class NOVString : NMEAString
     {
+        internal unsafe NOVString(NativeBindings.CNOVString* pNative)
+            : base((NativeBindings.CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base class's native pointer as the NOV message type, so it is only
         /// meaningful when this object wraps a CNOVString.
@@ -27,12 +32,12 @@ namespace CoreNET
             get
             { if (HasValidPtr())
                 {
-                    NativeBindings.CCoordGeo* pCCG = NativeBindings.CNOV_GetPosition((NativeBindings.CNOVString*)base.GetNativePtr());
+                    NativeBindings.CCoordGeo* pCCG = NativeBindings.valrarixMsgInLayer.CNOV_GetPosition((NativeBindings.CNOVString*)base.GetNativePtr());
                     // Altitude is read through the plain coordinate accessor. The cast relies on
                     // the geo coordinate beginning with the plain coordinate part in native
                     // memory.
-                    return new CoordGeo(NativeBindings.CCoordGeo_GetLat(pCCG), NativeBindings.CCoordGeo_GetLon(pCCG),
-                        NativeBindings.CCoord_GetAlt((NativeBindings.CCoord*)pCCG));
+                    return new CoordGeo(NativeBindings.valrarixCoord.CCoordGeo_Latitude(pCCG), NativeBindings.valrarixCoord.CCoordGeo_Longitude(pCCG),
+                        NativeBindings.valrarixCoord.CCoord_Height((NativeBindings.CCoord*)pCCG));
                 }
                 else
                     return null;
@@ -47,7 +52,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetVeloNorth((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetVeloNorth((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -59,7 +64,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetVeloEast((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetVeloEast((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -71,7 +76,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetVeloUp((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetVeloUp((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -85,7 +90,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetSpeed((NativeBindings.CNOVString*)base.GetNativePtr(), false);
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetSpeed((NativeBindings.CNOVString*)base.GetNativePtr(), false);
                 else
                     return 0;
             }
@@ -99,7 +104,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetSpeed((NativeBindings.CNOVString*)base.GetNativePtr(), true);
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetSpeed((NativeBindings.CNOVString*)base.GetNativePtr(), true);
                 else
                     return 0;
             }
@@ -113,7 +118,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetRoll((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetRoll((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -125,7 +130,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetPitch((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetPitch((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -137,7 +142,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetAzimuth((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetAzimuth((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -151,7 +156,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevLat((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevLat((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -163,7 +168,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevLon((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevLon((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -175,7 +180,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevAlt((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevAlt((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -187,7 +192,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevVeloNorth((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevVeloNorth((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -199,7 +204,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevVeloEast((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevVeloEast((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -211,7 +216,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevVeloUp((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevVeloUp((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -223,7 +228,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevRoll((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevRoll((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -235,7 +240,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevPitch((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevPitch((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -247,7 +252,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetDevAzimuth((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetDevAzimuth((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -261,7 +266,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetExtState((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetExtState((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -275,7 +280,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return (ushort)NativeBindings.CNOV_GetPositionUpdateTime((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return (ushort)NativeBindings.valrarixMsgInLayer.CNOV_GetPositionUpdateTime((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -290,7 +295,7 @@ namespace CoreNET
             {
                 NativeBindings.CNOVString* pNOV = (NativeBindings.CNOVString*)base.GetNativePtr();
                 if (pNOV != null)
-                    switch (NativeBindings.CNOV_GetNovAtelType(pNOV))
+                    switch (NativeBindings.valrarixMsgInLayer.CNOV_GetNovAtelType(pNOV))
                     {
                         // Only three native message types are mapped. Any other native value falls
                         // through to NOVType.Unknown, so a new native type must also be added
@@ -312,7 +317,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_GetReceiverStatus((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_GetReceiverStatus((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return 0;
             }
@@ -329,7 +334,7 @@ namespace CoreNET
                 // False when no native object is attached, so "no error" is also what a missing
                 // message reports.
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasError((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasError((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -342,7 +347,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorTemperature((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorTemperature((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -355,7 +360,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorVoltage((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorVoltage((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -368,7 +373,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorAntennaPower((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorAntennaPower((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -381,7 +386,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorLNA((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorLNA((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -394,7 +399,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorDisconnected((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorDisconnected((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -407,7 +412,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorShortCircuit((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorShortCircuit((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -420,7 +425,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorOverloadCPU((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorOverloadCPU((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -433,7 +438,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorCOMOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorCOMOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -446,7 +451,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorLinkOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorLinkOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -459,7 +464,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorInputOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorInputOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -472,7 +477,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorAuxOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorAuxOverrun((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -485,7 +490,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorOutOfRangeAGC((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorOutOfRangeAGC((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -498,7 +503,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorJammerDetected((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorJammerDetected((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -511,7 +516,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorResetINS((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorResetINS((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -524,7 +529,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorIMUCommunication((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorIMUCommunication((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -537,7 +542,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorAlmanac((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorAlmanac((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -550,7 +555,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorPosition((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorPosition((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -563,7 +568,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorPositionFIX((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorPositionFIX((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -576,7 +581,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorClockSteering((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorClockSteering((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -589,7 +594,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorClockModel((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorClockModel((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }
@@ -602,7 +607,7 @@ namespace CoreNET
             get
             {
                 if (HasValidPtr())
-                    return NativeBindings.CNOV_HasErrorOscillator((NativeBindings.CNOVString*)base.GetNativePtr());
+                    return NativeBindings.valrarixMsgInLayer.CNOV_HasErrorOscillator((NativeBindings.CNOVString*)base.GetNativePtr());
                 else
                     return false;
             }

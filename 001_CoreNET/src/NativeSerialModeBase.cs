@@ -30,8 +30,8 @@ namespace CoreNET
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Dispose(true) runs only the managed cleanup and Dispose(false) only the native one;
-			// this routing decides which cleanup each path gets.
+			// Dispose(true) runs the managed cleanup, which frees the native object as well;
+			// Dispose(false), from the finalizer, runs only the native one.
 			if (disposing)
 			{
 				this.DisposeManaged();

@@ -5,6 +5,11 @@ namespace CoreNET
 {
     public unsafe class RMCString : NMEAString
     {
+        internal RMCString(CRMCString* pNative)
+            : base((CNMEAString*)pNative)
+        {
+        }
+
         /// <summary>
         /// Reinterprets the base pointer as an RMC object; it is valid only when the wrapped native
         /// object really is an RMC sentence.

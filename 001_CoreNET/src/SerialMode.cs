@@ -3,6 +3,7 @@ using System.IO.Ports;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using NativeBindings;
 
 namespace CoreNET
 {

@@ -82,6 +82,14 @@ namespace CoreNET
 		}
 
 		/// <summary>
+		/// Every setting in one line of text, for Deserialize.
+		/// </summary>
+		public unsafe string Serialize()
+		{
+			return NativeModule.TcpIpModeSerialize(base.GetNativePtr());
+		}
+
+		/// <summary>
 		/// A null string clears every setting instead of deserializing; other strings are passed in
 		/// UTF-16 and freed after the call.
 		/// </summary>

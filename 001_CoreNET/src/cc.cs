@@ -32,6 +32,10 @@ namespace CoreNET
 	public class WLanManager : NativeWLanHandle {
 		List<WLanNetwork> m_pNetworks;
 
+		public WLanManager() {
+			m_pNetworks = new List<WLanNetwork>();
+		}
+
 		[return: MarshalAs(UnmanagedType.I1)]
 		public unsafe bool ScanNetworks() {
 			// Clearing first means a failed scan leaves the list empty rather than showing stale

@@ -1,0 +1,40 @@
+using System;
+using NativeBindings;
+
+namespace CoreNET
+{
+	public partial class NativeSerialModeBase
+	{
+		/// <summary>
+		/// Creates the native object this wrapper owns.
+		/// </summary>
+		protected unsafe NativeSerialModeBase()
+		{
+			this.m_pNative = NativeModule.SerialModeNew();
+			this.m_Destroy = true;
+		}
+
+		~NativeSerialModeBase()
+		{
+			this.Dispose(false);
+		}
+
+		/// <summary>
+		/// Explicit Dispose: lets a derived class act first, then frees the native object.
+		/// </summary>
+		private void DisposeManaged()
+		{
+			this.OnPreDestroyNative();
+			this.DisposeNative();
+		}
+
+		private unsafe void DisposeNative()
+		{
+			if (this.m_Destroy && null != this.m_pNative)
+			{
+				NativeModule.SerialModeDelete(this.m_pNative);
+			}
+			this.m_pNative = null;
+		}
+	}
+}
