@@ -303,7 +303,7 @@ namespace GalleNia
             if (!isInvalid)
             {
                 LicInfo licInfo = m_Licence.CurrentLicence;
-                isInvalid = licInfo.Action == LicInfo.LicAction.Revoked || licInfo.Action == LicInfo.LicAction.Expired;
+                isInvalid = licInfo.Action == LicInfo.LicAction.Revoked || licInfo.Action == LicInfo.LicAction.TrialExpired;
             }
 
             return isInvalid;
