@@ -22,11 +22,6 @@ namespace NativeBindings {
 	public struct bq { }
 
 	public static unsafe partial class NativeModule {
-		/// <summary>
-		/// The caster file LoadCasters() reads: NtripCasters.xml beside the program.
-		/// </summary>
-		internal const string DefaultCastersFile = "NtripCasters.xml";
-
 		public static CNtripTable* CNtripTable_New() {
 			CNtripTable* Result = (CNtripTable*)NativeMemory.AllocZeroed((nuint)sizeof(CNtripTable));
 			Result->m_Casters.m_hCasters = GCHandle.ToIntPtr(GCHandle.Alloc(new List<NtripCaster>()));
@@ -66,8 +61,11 @@ namespace NativeBindings {
 			return &_this->m_Casters;
 		}
 
+		/// <summary>
+		/// Without a file name the casters come from NtripCasters.xml beside the program.
+		/// </summary>
 		public static CNtripTable.EntryList* CNtripTable_LoadCasters(CNtripTable* _this) {
-			fixed (char* pPath = Path.Combine(AppContext.BaseDirectory, DefaultCastersFile)) {
+			fixed (char* pPath = Path.Combine(AppContext.BaseDirectory, "NtripCasters.xml")) {
 				return CNtripTable_LoadCasters(_this, pPath);
 			}
 		}

@@ -78,7 +78,7 @@ namespace NativeBindings {
 		internal unsafe extern static uint WlanOpenHandle(uint dwClientVersion, void* pReserved, uint* pdwNegotiatedVersion, void** phClientHandle);
 
 		/// <summary>
-		/// Adds the networks every WLAN interface sees. On a failure the list is left empty.
+		/// Adds the networks every WLAN interface sees; false when a WLAN API call fails.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.I1)]
 		public static bool CWLanManager_ScanNetworks(CWLanManager* _this, List<WLanNetwork> networks) {
@@ -107,42 +107,36 @@ namespace NativeBindings {
 			if (null != pInterfaces)
 				WlanFreeMemory(pInterfaces);
 			WlanCloseHandle(hClient, null);
-			if (0 != Result)
-				networks.Clear();
 			return 0 == Result;
 		}
 
 		// DOT11_AUTH_ALGORITHM and DOT11_CIPHER_ALGORITHM, named as Windows shows them.
-		static string AuthAlgorithmName(uint alg) {
-			switch (alg) {
-				case 1: return "Open";
-				case 2: return "Shared";
-				case 3: return "WPA-Enterprise";
-				case 4: return "WPA-Personal";
-				case 5: return "WPA-None";
-				case 6: return "WPA2-Enterprise";
-				case 7: return "WPA2-Personal";
-				case 8: return "WPA3-Enterprise 192-bit";
-				case 9: return "WPA3-Personal";
-				case 10: return "OWE";
-				case 11: return "WPA3-Enterprise";
-				default: return "Other";
-			}
-		}
+		static string AuthAlgorithmName(uint alg) => alg switch {
+			1 => "Open",
+			2 => "Shared",
+			3 => "WPA-Enterprise",
+			4 => "WPA-Personal",
+			5 => "WPA-None",
+			6 => "WPA2-Enterprise",
+			7 => "WPA2-Personal",
+			8 => "WPA3-Enterprise 192-bit",
+			9 => "WPA3-Personal",
+			10 => "OWE",
+			11 => "WPA3-Enterprise",
+			_ => "Other"
+		};
 
-		static string CipherAlgorithmName(uint alg) {
-			switch (alg) {
-				case 0: return "None";
-				case 1: return "WEP-40";
-				case 2: return "TKIP";
-				case 4: return "CCMP";
-				case 5: return "WEP-104";
-				case 8: return "GCMP";
-				case 9: return "GCMP-256";
-				case 10: return "CCMP-256";
-				case 0x101: return "WEP";
-				default: return "Other";
-			}
-		}
+		static string CipherAlgorithmName(uint alg) => alg switch {
+			0 => "None",
+			1 => "WEP-40",
+			2 => "TKIP",
+			4 => "CCMP",
+			5 => "WEP-104",
+			8 => "GCMP",
+			9 => "GCMP-256",
+			10 => "CCMP-256",
+			0x101 => "WEP",
+			_ => "Other"
+		};
 	}
 }
