@@ -4,25 +4,9 @@ using Xunit;
 
 namespace CoreNET.Tests;
 
-public class NtripWLanTests
+public class NtripTests
 {
-    // The scan runs against stubs/wlanapi (build it with `make -C stubs/wlanapi`), which reports
-    // the networks listed in the file that WLANAPI_STUB_NETWORKS names.
-    static NtripWLanTests()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "stubs/wlanapi/libwlanapi.so")))
-            dir = dir.Parent;
-        string stub = Path.Combine(dir.FullName, "stubs/wlanapi/libwlanapi.so");
-        NativeLibrary.SetDllImportResolver(typeof(WLanManager).Assembly,
-            (name, asm, path) => name == "wlanapi" ? NativeLibrary.Load(stub) : IntPtr.Zero);
-    }
-
-    // Environment.SetEnvironmentVariable does not reach the native environment on Linux.
-    [DllImport("libc")]
-    static extern int setenv(string name, string value, int overwrite);
-
-    static string TempFile(string text)
+    internal static string TempFile(string text)
     {
         string path = Path.GetTempFileName();
         File.WriteAllText(path, text);
@@ -85,11 +69,30 @@ public class NtripWLanTests
         table.Dispose();
         Assert.Null(table.LoadCasters());
     }
+}
+
+public class WLanTests
+{
+    // The scan runs against stubs/wlanapi (built by `make -C stubs/wlanapi`), which reports the
+    // networks listed in the file that WLANAPI_STUB_NETWORKS names.
+    static WLanTests()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "stubs/wlanapi/Makefile")))
+            dir = dir.Parent;
+        string stub = Path.Combine(dir.FullName, "stubs/wlanapi/libwlanapi.so");
+        NativeLibrary.SetDllImportResolver(typeof(WLanManager).Assembly,
+            (name, asm, path) => name == "wlanapi" ? NativeLibrary.Load(stub) : IntPtr.Zero);
+    }
+
+    // Environment.SetEnvironmentVariable does not reach the native environment on Linux.
+    [DllImport("libc")]
+    static extern int setenv(string name, string value, int overwrite);
 
     [Fact]
     public void ScanNetworks_FillsNetworksFromTheWlanApi()
     {
-        setenv("WLANAPI_STUB_NETWORKS", TempFile("Home Net;7;4;82\nCafé;1;0;35\n"), 1);
+        setenv("WLANAPI_STUB_NETWORKS", NtripTests.TempFile("Home Net;7;4;82\nCafé;1;0;35\n"), 1);
         using var wlan = new WLanManager();
 
         Assert.True(wlan.ScanNetworks());
@@ -101,7 +104,7 @@ public class NtripWLanTests
     [Fact]
     public void ScanNetworks_FailedScan_AnswersFalseAndLeavesNetworksEmpty()
     {
-        string path = TempFile("Home Net;7;4;82\n");
+        string path = NtripTests.TempFile("Home Net;7;4;82\n");
         setenv("WLANAPI_STUB_NETWORKS", path, 1);
         using var wlan = new WLanManager();
         Assert.True(wlan.ScanNetworks());
