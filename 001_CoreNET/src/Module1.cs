@@ -1283,7 +1283,7 @@ internal partial class Module1
             num3 = 0;
             do
             {
-                num7 = GetStringFromHandle((u*)((byte*)h + 12)).IndexOf(upper[num5]);
+                num7 = GetStringFromHandle(&h->alphabet).IndexOf(upper[num5]);
                 if (num7 < 0)
                 {
                     return null;
@@ -1320,8 +1320,8 @@ internal partial class Module1
         byte[] bytes;
         BigInteger data = new BigInteger(pSignature);
 
-        BigInteger exp = (BigInteger)GetValueFromHandle((v*)((byte*)h + 4));
-        BigInteger mod = (BigInteger)GetValueFromHandle((v*)((byte*)h + 8));
+        BigInteger exp = (BigInteger)GetValueFromHandle(&h->exponent);
+        BigInteger mod = (BigInteger)GetValueFromHandle(&h->modulus);
 
         BigInteger localInt = BigInteger.ModPow(data, exp, mod);
 
@@ -1361,7 +1361,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe String GetStringFromHandle(u* h)
     {
-        IntPtr _local1 = new IntPtr(*(int*)h);
+        IntPtr _local1 = h->handle;
         GCHandle _local = (GCHandle)_local1;
         String _local2 = (String)_local.Target;
         return _local2;
@@ -1371,16 +1371,16 @@ internal partial class Module1
     internal static unsafe void FreeStringHandle(u* h)
     {
         {
-            IntPtr _local1 = new IntPtr(*(int*)h);
+            IntPtr _local1 = h->handle;
             GCHandle _local = (GCHandle)_local1;
             _local.Free();
         }
-        *(int*)h = 0;
+        h->handle = IntPtr.Zero;
     }
     [SecuritySafeCritical]
     internal static unsafe ValueType GetValueFromHandle(v* h)
     {
-        IntPtr _local1 = new IntPtr(*(int*)h);
+        IntPtr _local1 = h->handle;
         GCHandle _local = (GCHandle)_local1;
         ValueType _local2 = (ValueType)_local.Target;
         return _local2;
@@ -1388,7 +1388,7 @@ internal partial class Module1
     [SecurityCritical, DebuggerStepThrough]
     internal static unsafe v* SetHandleTarget(v* h, ValueType obj)
     {
-        IntPtr _local1 = new IntPtr(*(int*)h);
+        IntPtr _local1 = h->handle;
         GCHandle _local = (GCHandle)_local1;
         _local.Target = obj;
         return h;
@@ -1397,11 +1397,11 @@ internal partial class Module1
     internal static unsafe void FreeValueHandle(v* h)
     {
         {
-            IntPtr _local1 = new IntPtr(*(int*)h);
+            IntPtr _local1 = h->handle;
             GCHandle _local = (GCHandle)_local1;
             _local.Free();
         }
-        *(int*)h = 0;
+        h->handle = IntPtr.Zero;
     }
 
     internal static unsafe void FireNmeaReceived(CoreNET.CNMEAListener* h, NativeBindings.CNMEAString* nmea)
