@@ -1,7 +1,5 @@
 using System.IO.Ports;
-using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
-using CoreNET;
 using NativeBindings;
 using Xunit;
 

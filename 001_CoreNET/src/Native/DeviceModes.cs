@@ -130,9 +130,9 @@ namespace NativeBindings
 
 		/// <summary>
 		/// Reads what SerialModeSerialize wrote. The mode is cleared first, so a text of the wrong
-		/// shape leaves the defaults without a port; returns false then.
+		/// shape leaves the defaults without a port.
 		/// </summary>
-		internal static bool SerialModeDeserialize(CSerialMode* p, char* text)
+		internal static void SerialModeDeserialize(CSerialMode* p, char* text)
 		{
 			SerialModeClear(p);
 			string[] parts = new string(text).Split(',', 6);
@@ -145,7 +145,7 @@ namespace NativeBindings
 				|| !int.TryParse(parts[3], NumberStyles.None, CultureInfo.InvariantCulture, out par)
 				|| !int.TryParse(parts[4], NumberStyles.None, CultureInfo.InvariantCulture, out fc))
 			{
-				return false;
+				return;
 			}
 			p->mode.baudRate = baud;
 			p->mode.dataBits = bits;
@@ -153,7 +153,6 @@ namespace NativeBindings
 			p->mode.parity = (CDeviceMode.PARITY)par;
 			p->mode.flowCtrl = (CDeviceMode.FLOWCTRL)fc;
 			DeviceModeSetText(&p->portName, parts[5]);
-			return true;
 		}
 
 		/// <summary>Short line settings text such as "115200,8,N,1".</summary>
@@ -215,7 +214,7 @@ namespace NativeBindings
 		}
 
 		/// <summary>Reads what TcpIpModeSerialize wrote; a text of the wrong shape leaves the mode cleared.</summary>
-		internal static bool TcpIpModeDeserialize(CTcpIpMode* p, char* text)
+		internal static void TcpIpModeDeserialize(CTcpIpMode* p, char* text)
 		{
 			TcpIpModeClear(p);
 			string[] parts = new string(text).Split(',', 4);
@@ -225,13 +224,12 @@ namespace NativeBindings
 				|| !ushort.TryParse(parts[0], NumberStyles.None, CultureInfo.InvariantCulture, out port)
 				|| !uint.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out timeout))
 			{
-				return false;
+				return;
 			}
 			p->portNr = port;
 			p->connectTimeout = timeout;
 			DeviceModeSetText(&p->ipAddress, parts[2]);
 			DeviceModeSetText(&p->hostName, parts[3]);
-			return true;
 		}
 	}
 }
