@@ -17,7 +17,7 @@ public class LicenceTests : IDisposable
 		Directory.Delete(m_Dir, true);
 	}
 
-	static bool AnyFlag => Licence.IsInvalid || Licence.IsLocked || Licence.IsSignedUp || Licence.IsDemoMode || Licence.IsTrialMode || Licence.IsProMode;
+	static bool Licensed => Licence.IsLocked || Licence.IsSignedUp || Licence.IsDemoMode || Licence.IsTrialMode || Licence.IsProMode;
 
 	static LicInfo Order()
 	{
@@ -43,11 +43,11 @@ public class LicenceTests : IDisposable
 	}
 
 	[Fact]
-	public void MissingFile_LeavesTheStateBeforeRegistration()
+	public void MissingFile_IsInvalidBeforeRegistration()
 	{
 		LicInfo info = m_Licence.CheckLicence(LicInfo.Applications.GalleNia, 100, LicPath);
 
-		Assert.False(AnyFlag);
+		Assert.True(Licence.IsInvalid && !Licensed);
 		Assert.Same(info, m_Licence.CurrentLicence);
 		Assert.Equal(LicInfo.LicAction.Idle, info.Action);
 		Assert.Equal(0, info.ExpiresIn);
@@ -83,7 +83,7 @@ public class LicenceTests : IDisposable
 			Assert.StartsWith("403", full.HttpError);
 			Assert.Equal("Ada", full.FirstName);
 			Assert.StartsWith("403", demo.HttpError);
-			Assert.False(AnyFlag);
+			Assert.True(Licence.IsInvalid && !Licensed);
 			Assert.Equal(string.Empty, m_Licence.CurrentLicence.FirstName);
 			Assert.False(File.Exists(LicPath));
 		}
@@ -118,7 +118,7 @@ public class LicenceTests : IDisposable
 		Assert.Equal("Lovelace", offline.LastName);
 		Assert.Equal(LicInfo.LicStatus.Pro, offline.Status);
 		Assert.Empty(offline.HttpError);
-		Assert.False(AnyFlag);
+		Assert.True(Licence.IsInvalid && !Licensed);
 		Assert.False(File.Exists(LicPath));
 	}
 

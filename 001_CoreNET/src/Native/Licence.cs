@@ -96,8 +96,8 @@ namespace NativeBindings
 
 		/// <summary>
 		/// Reads the licence file at path into the licence's CLicInfo and sets the licence state from it:
-		/// no file leaves the state unknown (nothing registered yet); a file whose key fails the check, or
-		/// that is for another application, is invalid. expiresIn counts the days left to "expires".
+		/// no file is invalid too (nothing is licensed before registration; the caller offers the register
+		/// dialog then); a file whose key fails the check, or that is for another application, is invalid. expiresIn counts the days left to "expires".
 		/// </summary>
 		internal static CLicInfo* CLicence_CheckLicence(CLicence* p, CLicInfo.LIC_APPS app, uint version, char* path)
 		{
@@ -105,7 +105,7 @@ namespace NativeBindings
 			CLicInfo_Reset(&p->info);
 			if (!File.Exists(file))
 			{
-				s_LicStatus = (int)CLicInfo.LIC_STATUS.LIC_STAT_UNKNOWN;
+				s_LicStatus = (int)CLicInfo.LIC_STATUS.LIC_STAT_INVALID;
 				return &p->info;
 			}
 
