@@ -1510,7 +1510,7 @@ internal partial class Module1
         IpcNMEAClient _Ipc = GetIpcNmeaClient((ak*)((byte*)h + 8));
         if (_Ipc != null)
         {
-            int p = *(int*)((byte*)dataBlock + 16);
+            sbyte* p = *(sbyte**)((byte*)dataBlock + 16);
             String sData;
             uint len = (uint)(*(int*)((byte*)dataBlock + 8));
 
@@ -1606,10 +1606,19 @@ internal partial class Module1
         }
     }
 
+    internal static unsafe void FireDevBoardDetected(CDevCommandListener* h, NativeBindings.CDeviceCommand* cmd)
+    {
+        IpcNMEAClient _local = GetIpcNmeaClient((ak*)((byte*)h + 8));
+        if (_local != null)
+        {
+            _local.FireDevBoardDetected(new DeviceCommand(cmd));
+        }
+    }
+
     [SecuritySafeCritical]
     internal static unsafe IpcNMEAClient GetIpcNmeaClient(ak* h)
     {
-        IntPtr _local1 = new IntPtr(*(int*)h);
+        IntPtr _local1 = *(IntPtr*)h;
         GCHandle _local = (GCHandle)_local1;
         IpcNMEAClient _local2 = (IpcNMEAClient)_local.Target;
         return _local2;
@@ -1618,16 +1627,16 @@ internal partial class Module1
     internal static unsafe void FreeIpcClientHandle(ak* h)
     {
         {
-            IntPtr _local1 = new IntPtr(*(int*)h);
+            IntPtr _local1 = *(IntPtr*)h;
             GCHandle _local = (GCHandle)_local1;
             _local.Free();
         }
-        *(int*)h = 0;
+        *(IntPtr*)h = IntPtr.Zero;
     }
 
     internal static unsafe void ReleaseHandle(NativeBindings.al* h)
     {
-        var _param = *((uint*)h);
+        var _param = *((nuint*)h);
         if (0 != _param)
         {
             lr(_param);
@@ -1635,7 +1644,7 @@ internal partial class Module1
     }
     internal static unsafe void ReleaseHandle(NativeBindings.am* h)
     {
-        var _param = *((uint*)h);
+        var _param = *((nuint*)h);
         if (0 != _param)
         {
             lr(_param);
@@ -1643,7 +1652,7 @@ internal partial class Module1
     }
     internal static unsafe void ReleaseHandle(NativeBindings.an* h)
     {
-        var _param = *((uint*)h);
+        var _param = *((nuint*)h);
         if (0 != _param)
         {
             lr(_param);
@@ -1651,7 +1660,7 @@ internal partial class Module1
     }
     internal static unsafe void ReleaseHandle(NativeBindings.ao* h)
     {
-        var _param = *((uint*)h);
+        var _param = *((nuint*)h);
         if (0 != _param)
         {
             lr(_param);
