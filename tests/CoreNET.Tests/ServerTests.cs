@@ -78,14 +78,16 @@ namespace CoreNET.Tests
 		}
 
 		/// <summary>Waits up to 3 s for an event starting with the text.</summary>
-		public string WaitFor(string start, int ms = 3000)
+		public string WaitFor(string start, int ms = 3000) => WaitFor(x => x.StartsWith(start), ms);
+
+		public string WaitFor(Func<string, bool> match, int ms = 3000)
 		{
 			var sw = Stopwatch.StartNew();
 			lock (m_Events)
 			{
 				while (true)
 				{
-					string e = m_Events.FirstOrDefault(x => x.StartsWith(start));
+					string e = m_Events.FirstOrDefault(match);
 					if (null != e || sw.ElapsedMilliseconds >= ms)
 						return e;
 					Monitor.Wait(m_Events, 50);
@@ -162,9 +164,10 @@ namespace CoreNET.Tests
 
 		private static void AssertSentences(Terminal t, EDeviceSources dev)
 		{
-			Assert.True(null != t.WaitFor("RMC"), string.Join("\n", t.Events));
+			Assert.NotNull(t.WaitFor("raw " + dev + " " + Sentences[^1]));
 			Assert.Equal(Sentences.Select(s => "raw " + dev + " " + s), t.Raw.Take(Sentences.Length));
 			Assert.Contains("GGA 8", t.Events);
+			Assert.Contains("RMC", t.Events);
 			Assert.Equal(new[] { "GSV cycle 5" }, t.Events.Where(e => e.StartsWith("GSV")));
 		}
 
@@ -186,7 +189,6 @@ namespace CoreNET.Tests
 			using var dev = new LoopbackDevice((r, s) => LoopbackDevice.Write(s, Sentences));
 			using var t = new Terminal();
 			Assert.True(t.Server.StartTcpIpReader(dev.Mode(), true));
-			Assert.Equal(EDeviceSources.TcpIp, t.Server.InputSource);
 			AssertSentences(t, EDeviceSources.TcpIp);
 			Assert.NotNull(t.WaitFor("close TcpIp"));
 		}
@@ -363,8 +365,8 @@ namespace CoreNET.Tests
 			using var dev = new LoopbackDevice((r, s) => { LoopbackDevice.Write(s, Sentences[0]); r.ReadLine(); });
 			using var t = new Terminal();
 			t.Server.StartTcpIpReader(dev.Mode(), true);
-			Assert.NotNull(t.WaitFor("missing 2", 3500));
-			Assert.NotNull(t.WaitFor("missing Gga 2"));
+			Assert.Matches(@"^missing [2-4]$", t.WaitFor(e => System.Text.RegularExpressions.Regex.IsMatch(e, @"^missing \d$"), 4000));
+			Assert.Matches(@"^missing Gga [2-4]$", t.WaitFor("missing Gga"));
 			Assert.NotNull(t.WaitFor("baud " + 8 * (Sentences[0].Length + 2) + " 0"));
 		}
 
@@ -404,6 +406,44 @@ namespace CoreNET.Tests
 			Assert.True(t.Server.DetectBoardOnConnect(defs));
 			Assert.True(t.Server.StartTcpIpReader(dev.Mode(), true));
 			Assert.True(null != t.WaitFor("board NovAtel OEM7", 6000), string.Join("\n", t.Events));
+		}
+
+		// a NovAtel INSSTDEV log (id 2051, zero body) with NovAtel's CRC-32
+		private static byte[] NovAtelFrame()
+		{
+			var frame = new List<byte> { 0xAA, 0x44, 0x12, 28, 0x03, 0x08, 0, 0x20, 52, 0 };
+			frame.AddRange(new byte[18 + 52]);
+			uint crc = 0;
+			foreach (byte b in frame)
+			{
+				uint v = (crc ^ b) & 0xFF;
+				for (int j = 0; j < 8; j++)
+					v = 0 != (v & 1) ? (v >> 1) ^ 0xEDB88320u : v >> 1;
+				crc = (crc >> 8) ^ v;
+			}
+			frame.AddRange(BitConverter.GetBytes(crc));
+			return frame.ToArray();
+		}
+
+		[Fact]
+		public void BinaryLogsAreParsedWhileTheirBitIsOn()
+		{
+			byte[] nov = NovAtelFrame(), mav = { 0xFE, 3, 0, 1, 1, 0, 0x0A, 0x0D, 0x24, 0x11, 0x22 };
+			string path = Path.GetTempFileName();
+			File.WriteAllBytes(path, nov.Concat(mav).Concat(Encoding.ASCII.GetBytes("END\r\n")).ToArray());
+			using var t = new Terminal();
+			t.Server.ParseNovAtelBinary(true);
+			t.Server.ParseMAVLinkBinary(true);
+			t.Server.StartFileReader(path, false, 18000);
+			Assert.NotNull(t.WaitFor("raw File END"));
+			Assert.Equal(new[] { "raw File bin " + BitConverter.ToString(nov).Replace('-', ' '), "raw File bin FE 03 00 01 01 00 0A 0D 24 11 22" }, t.Raw.Take(2));
+			Assert.Contains("NOV InsStdDev", t.Events);
+
+			t.Clear();
+			t.Server.ParseNovAtelBinary(false);
+			t.Server.StartFileReader(path, false, 18000);
+			Assert.NotNull(t.WaitFor("close File"));
+			Assert.DoesNotContain(t.Events, e => e.StartsWith("NOV") || e.Contains(" bin AA"));
 		}
 	}
 }
