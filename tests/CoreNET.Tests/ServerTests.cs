@@ -28,6 +28,7 @@ namespace CoreNET.Tests
 			Client.OnNMEAStringMissing += (type, sec) => Add("missing " + type + " " + sec);
 			Client.OnNMEAStatusBaudrates += (read, send) => Add("baud " + read + " " + send);
 			Client.OnRawLineReceived += (dev, data, bin) => Add("raw " + dev + " " + (bin ? "bin " : "") + data);
+			Client.OnRawDataReceived += (dev, data) => Add("data " + dev + " " + data);
 			Client.OnGGAReceivedEvent += gga => Add("GGA " + gga.UsedSatCount);
 			Client.OnGSVCompleteEvent += gsv => Add("GSV cycle " + gsv.SatellitesInView);
 			Client.OnRMCReceivedEvent += rmc => Add("RMC");
@@ -174,12 +175,13 @@ namespace CoreNET.Tests
 		[Fact]
 		public void FileReaderDeliversRawLinesAndSentences()
 		{
-			string path = TempFile(string.Join("\r\n", Sentences) + "\r\n");
+			string input = string.Join("\r\n", Sentences) + "\r\n", path = TempFile(input);
 			using var t = new Terminal();
 			Assert.True(t.Server.StartFileReader(path, false, 18000));
 			Assert.NotNull(t.WaitFor("close File"));
 			Assert.Equal("open File", t.Events[0]);
 			AssertSentences(t, EDeviceSources.File);
+			Assert.Equal(input, string.Concat(t.Events.Where(e => e.StartsWith("data File ")).Select(e => e.Substring(10))));
 			Assert.Equal(EDeviceSources.Offline, t.Server.InputSource);
 		}
 
