@@ -1618,7 +1618,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe IpcNMEAClient GetIpcNmeaClient(ak* h)
     {
-        IntPtr _local1 = *(IntPtr*)h;
+        IntPtr _local1 = h->handle;
         GCHandle _local = (GCHandle)_local1;
         IpcNMEAClient _local2 = (IpcNMEAClient)_local.Target;
         return _local2;
@@ -1627,11 +1627,11 @@ internal partial class Module1
     internal static unsafe void FreeIpcClientHandle(ak* h)
     {
         {
-            IntPtr _local1 = *(IntPtr*)h;
+            IntPtr _local1 = h->handle;
             GCHandle _local = (GCHandle)_local1;
             _local.Free();
         }
-        *(IntPtr*)h = IntPtr.Zero;
+        h->handle = IntPtr.Zero;
     }
 
     internal static unsafe void ReleaseHandle(NativeBindings.al* h)
