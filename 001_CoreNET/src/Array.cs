@@ -108,11 +108,12 @@ namespace CoreNET
 
         private static double ToDegMinSec( double value, out ushort deg, out ushort min, out double sec )
         {
-            double abs = System.Math.Abs( value );
-            deg = (ushort)abs;
-            double minutes = ( abs - deg ) * 60.0;
-            min = (ushort)minutes;
-            sec = ( minutes - min ) * 60.0;
+            // Split in whole microseconds of arc, so a value just below a full minute (a binary
+            // fraction) gives the next minute and not 59.999999 seconds.
+            long micro = (long)System.Math.Round( System.Math.Abs( value ) * 3600e6 );
+            deg = (ushort)( micro / 3600000000L );
+            min = (ushort)( micro / 60000000L % 60 );
+            sec = micro % 60000000L / 1e6;
             return value;
         }
 

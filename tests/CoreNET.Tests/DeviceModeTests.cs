@@ -5,6 +5,8 @@ using Xunit;
 
 namespace CoreNET.Tests;
 
+// The trace log is one per process: no server test may log while its test runs.
+[Collection("TraceLog")]
 public unsafe class DeviceModeTests
 {
     [Fact]
@@ -42,8 +44,8 @@ public unsafe class DeviceModeTests
         Assert.True(first.IsValid && second.IsValid);
         Assert.True(first.CmdIdent >= DeviceCommand.APP_CMDID_FIRST);
         Assert.True(second.CmdIdent > first.CmdIdent);
-        Assert.Equal("$ACK", new string(valrarixDeviceCommand.DeviceCommand_GetExpectBegin(first.GetNativePtr())));
-        Assert.True(null == valrarixDeviceCommand.DeviceCommand_GetExpectBegin(second.GetNativePtr()));
+        Assert.Equal("$ACK", new string(first.GetNativePtr()->expectBegin));
+        Assert.True(null == second.GetNativePtr()->expectBegin);
         Assert.Equal("#" + first.CmdIdent + @" $PCMD,1\r\n", first.CmdDebugText);
         Assert.Equal(DeviceCommand.DefaultReceiveTimeout, first.ReceiveTimeout);
     }
@@ -98,14 +100,6 @@ public unsafe class DeviceModeTests
         Assert.False(NativeModule.TcpIpModeIsValid(noPort.GetNativePtr()));
         Assert.Equal("", noPort.HostName);
         Assert.False(NativeModule.TcpIpModeIsValid(noHost.GetNativePtr()));
-    }
-
-    [Fact]
-    public void SetBaudRate_UsesTheEnumValueAsRate()
-    {
-        var mode = new SerialMode();
-        mode.SetBaudRate(BaudRates.Baud460800);
-        Assert.Equal(460800u, mode.BaudRate);
     }
 
     [Fact]

@@ -56,7 +56,7 @@ public class LicenceTests : IDisposable
 	[Fact]
 	public void FileFailingTheKeyCheck_IsInvalid()
 	{
-		string end = DateTime.Today.AddDays(10).ToString("yyyy-MM-dd");
+		string end = DateTime.Today.AddDays(10).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 		File.WriteAllText(LicPath, $"app=LIC_APP_EVVOZO_TERMINAL\nstatus=LIC_STAT_PRO\nfirstName=Ada\nexpires={end}\nkey=NOT-A-KEY\n");
 
 		LicInfo info = m_Licence.CheckLicence(LicInfo.Applications.GalleNia, 100, LicPath);

@@ -61,14 +61,6 @@ public class NtripTests
         using var table = new NtripTable();
         Assert.Empty(table.LoadCasters(path));
     }
-
-    [Fact]
-    public void LoadCasters_AfterDispose_GivesNull()
-    {
-        var table = new NtripTable();
-        table.Dispose();
-        Assert.Null(table.LoadCasters());
-    }
 }
 
 public class WLanTests

@@ -143,6 +143,7 @@ namespace CoreNET.Tests
 		public void Dispose() => m_Listener.Stop();
 	}
 
+	[Collection("TraceLog")]
 	public class ServerTests
 	{
 		public static string Nmea(string body) => string.Format("${0}*{1:X2}", body, body.Aggregate(0, (crc, c) => crc ^ c));

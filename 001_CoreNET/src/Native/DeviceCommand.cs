@@ -120,9 +120,5 @@ namespace NativeBindings
 		internal static sbyte* DeviceCommand_GetCmdDebugText(CDeviceCommand* p) => p->debugText;
 		internal static uint DeviceCommand_GetReceiveTimeout(CDeviceCommand* p) => p->receiveTimeout;
 		internal static void DeviceCommand_SetReceiveTimeout(CDeviceCommand* p, uint ms) => p->receiveTimeout = ms;
-		internal static sbyte* DeviceCommand_GetSendText(CDeviceCommand* p) => p->sendText;
-		internal static sbyte* DeviceCommand_GetExpectBegin(CDeviceCommand* p) => p->expectBegin;
-		internal static sbyte* DeviceCommand_GetExpectEnd(CDeviceCommand* p) => p->expectEnd;
-		internal static sbyte* DeviceCommand_GetNotAck(CDeviceCommand* p) => p->notAck;
 	}
 }

@@ -85,15 +85,6 @@ namespace NativeBindings
 			return p;
 		}
 
-		internal static CSerialMode* SerialModeClone(CSerialMode* p)
-		{
-			CSerialMode* copy = (CSerialMode*)NativeMemory.Alloc((nuint)sizeof(CSerialMode));
-			*copy = *p;
-			copy->portName = null;
-			DeviceModeSetText(&copy->portName, new string(p->portName));
-			return copy;
-		}
-
 		internal static void SerialModeDelete(CSerialMode* p)
 		{
 			NativeMemory.Free(p->portName);
@@ -168,16 +159,6 @@ namespace NativeBindings
 		internal static CTcpIpMode* TcpIpModeNew()
 		{
 			return (CTcpIpMode*)NativeMemory.AllocZeroed((nuint)sizeof(CTcpIpMode));
-		}
-
-		internal static CTcpIpMode* TcpIpModeClone(CTcpIpMode* p)
-		{
-			CTcpIpMode* copy = (CTcpIpMode*)NativeMemory.Alloc((nuint)sizeof(CTcpIpMode));
-			*copy = *p;
-			copy->hostName = copy->ipAddress = null;
-			DeviceModeSetText(&copy->hostName, new string(p->hostName));
-			DeviceModeSetText(&copy->ipAddress, new string(p->ipAddress));
-			return copy;
 		}
 
 		internal static void TcpIpModeDelete(CTcpIpMode* p)

@@ -38,7 +38,6 @@ namespace NativeBindings
 	{
 		public enum LIC_APPS { LIC_APP_UNKNOWN, LIC_APP_EVVOZO_COMMANDER, LIC_APP_EVVOZO_TERMINAL }
 		public enum LIC_STATUS { LIC_STAT_UNKNOWN, LIC_STAT_INVALID, LIC_STAT_LOCKED, LIC_STAT_SIGNUP, LIC_STAT_DEMO, LIC_STAT_TRIAL, LIC_STAT_PRO }
-		// LIC_ACT_REVOKED (4) was added for LicInfo.LicAction.Revoked.
 		public enum LIC_ACTION { LIC_ACT_IDLE, LIC_ACT_VALIDATE_MAIL, LIC_ACT_WAIT_CONFIRM, LIC_ACT_TRIAL_EXPIRED, LIC_ACT_REVOKED }
 
 		public int lic_appId, status, action, internVersion, permissions;
@@ -117,7 +116,12 @@ namespace NativeBindings
 			if (!valid)
 				p->info.status = (int)CLicInfo.LIC_STATUS.LIC_STAT_INVALID;
 			if (DateTime.TryParse(fields.GetValueOrDefault("expires"), CultureInfo.InvariantCulture, out DateTime end))
+			{
 				p->info.expiresIn = (ushort)Math.Clamp((end.Date - DateTime.Today).Days, 0, ushort.MaxValue);
+				// a demo or trial licence whose end date has come is expired
+				if (0 == p->info.expiresIn && (p->info.status == (int)CLicInfo.LIC_STATUS.LIC_STAT_DEMO || p->info.status == (int)CLicInfo.LIC_STATUS.LIC_STAT_TRIAL))
+					p->info.action = (int)CLicInfo.LIC_ACTION.LIC_ACT_TRIAL_EXPIRED;
+			}
 			s_LicStatus = p->info.status;
 			return &p->info;
 		}

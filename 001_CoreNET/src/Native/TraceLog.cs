@@ -19,6 +19,7 @@ namespace NativeBindings
 			lock (s_LogLock)
 			{
 				s_LogWriter?.Dispose();
+				s_LogWriter = null;
 				var file = new FileStream(new string(path), clearExisting ? FileMode.Create : FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
 				s_LogWriter = new StreamWriter(file) { AutoFlush = true };
 			}
@@ -45,7 +46,7 @@ namespace NativeBindings
 			{
 				if (null != s_LogWriter && level >= s_LogLevel)
 				{
-					s_LogWriter.WriteLine("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}", DateTime.Now, (CoreNET.LogLevel)level, text);
+					s_LogWriter.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}", DateTime.Now, (CoreNET.LogLevel)level, text));
 				}
 			}
 		}
