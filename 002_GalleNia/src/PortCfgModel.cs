@@ -229,9 +229,10 @@ namespace GalleNia {
         }
 
         public PortInfo SerialPortInfo {
-            // Holds the selected port, and Save reads only its Name.
+            // Holds the selected port, and Save reads only its Name. A reloaded list without the
+            // selected port clears the selection, which keeps the last port.
             get { return m_PortInfo; }
-            set { m_PortInfo = value; }
+            set { if (null != value) m_PortInfo = value; }
         }
 
         public string Baud {
