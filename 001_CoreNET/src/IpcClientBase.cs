@@ -18,13 +18,18 @@ namespace CoreNET
         private unsafe NativeBindings.CIpcNMEAClient* m_pNative;
         
         /// <summary>
-        /// Creates the native client; its listeners hold a GCHandle to this wrapper, through which
-        /// Module1's Fire* bridges reach it.
+        /// Creates the native client; its listeners hold a weak GCHandle to this wrapper, through
+        /// which Module1's Fire* bridges reach it while it is alive.
         /// </summary>
         internal unsafe IpcClientBase()
         {
-            m_pNative = NativeBindings.NativeModule.IpcClientCreate(GCHandle.ToIntPtr(GCHandle.Alloc(this)));
+            m_pNative = NativeBindings.NativeModule.IpcClientCreate(GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
             m_Destroy = true;
+        }
+
+        ~IpcClientBase()
+        {
+            Dispose(false);
         }
 
         internal unsafe NativeBindings.CIpcNMEAClient* GetNativePtr()

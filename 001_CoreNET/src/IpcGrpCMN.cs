@@ -25,7 +25,7 @@ namespace CoreNET
         public const uint SUB_STATUS_INPUT_OPENED   = 1u;
         /// <summary>
         /// Each flag is a distinct power of two so that several can be combined with bitwise OR.
-        /// For example, OPENED | FAILED = 5. New flags must use the next unused bit, 256.
+        /// For example, OPENED | FAILED = 5. New flags must use the next unused bit, 512.
         /// </summary>
         public const uint SUB_STATUS_INPUT_CLOSED   = 2u;
         public const uint SUB_STATUS_INPUT_FAILED   = 4u;

@@ -20,7 +20,7 @@ namespace CoreNET {
 		}
 		/// <summary>
 		/// preferIpAddress: connect to the IP address when one is set and to the host name otherwise
-		/// (the precedence the terminal shows); false tries the host name first.
+		/// (the precedence the terminal shows); false takes the host name when one is set, else the address.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.I1)]
 		public unsafe bool StartTcpIpReader(TcpIpMode mode, [MarshalAs(UnmanagedType.I1)]bool preferIpAddress) {

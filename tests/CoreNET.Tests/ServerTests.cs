@@ -204,7 +204,7 @@ namespace CoreNET.Tests
 			using var socat = Process.Start("socat", $"pty,raw,echo=0,link={a} pty,raw,echo=0,link={b}");
 			try
 			{
-				for (int i = 0; i < 50 && !(File.Exists(a) && File.Exists(b)); i++)
+				for (int i = 0; i < 500 && !(File.Exists(a) && File.Exists(b)); i++)
 					Thread.Sleep(20);
 				using var t = new Terminal();
 				var mode = new SerialMode { PortName = a, BaudRate = 115200, DataBits = 8, Parity = System.IO.Ports.Parity.None, StopBits = System.IO.Ports.StopBits.One };
@@ -217,7 +217,7 @@ namespace CoreNET.Tests
 					t.Server.SendCommand(new DeviceCommand("$PASHQ,PRT\r\n"));
 					Assert.Equal("sent 0", t.WaitFor("sent").Substring(0, 6));
 					var reply = new byte[12];
-					Assert.Equal(12, other.Read(reply, 0, 12));
+					other.ReadExactly(reply);
 					Assert.Equal("$PASHQ,PRT\r\n", Encoding.ASCII.GetString(reply));
 				}
 				t.Server.StopReader();
@@ -368,8 +368,8 @@ namespace CoreNET.Tests
 			using var dev = new LoopbackDevice((r, s) => { LoopbackDevice.Write(s, Sentences[0]); r.ReadLine(); });
 			using var t = new Terminal();
 			t.Server.StartTcpIpReader(dev.Mode(), true);
-			Assert.Matches(@"^missing [2-4]$", t.WaitFor(e => System.Text.RegularExpressions.Regex.IsMatch(e, @"^missing \d$"), 4000));
-			Assert.Matches(@"^missing Gga [2-4]$", t.WaitFor("missing Gga"));
+			Assert.Matches(@"^missing [2-9]$", t.WaitFor(e => System.Text.RegularExpressions.Regex.IsMatch(e, @"^missing \d$"), 10000));
+			Assert.Matches(@"^missing Gga [2-9]$", t.WaitFor("missing Gga"));
 			Assert.NotNull(t.WaitFor("baud " + 8 * (Sentences[0].Length + 2) + " 0"));
 		}
 

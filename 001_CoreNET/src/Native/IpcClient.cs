@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -63,7 +65,8 @@ namespace NativeBindings
 			var tcp = new TcpClient();
 			try
 			{
-				tcp.Connect(host, portNr);
+				// IPv4 first: the server listens on 127.0.0.1, and a refused ::1 costs time on Windows
+				tcp.Connect(Dns.GetHostAddresses(host).OrderBy(a => a.AddressFamily != AddressFamily.InterNetwork).ToArray(), portNr);
 			}
 			catch (SocketException)
 			{

@@ -111,9 +111,12 @@ namespace NativeBindings
 			}
 		}
 
+		// Stops the input and the raw log too: GalleNia's terminal calls only StopServer when it closes.
 		internal void StopServer()
 		{
 			Session[] sessions;
+			StopReader();
+			SaveNmeaRawData("", false);
 			lock (m_Lock)
 			{
 				m_Listener?.Stop();
@@ -232,6 +235,7 @@ namespace NativeBindings
 				case CDeviceMode.FLOWCTRL.FC_SOFTWARE: port.Handshake = Handshake.XOnXOff; break;
 				case CDeviceMode.FLOWCTRL.FC_BOTH: port.Handshake = Handshake.RequestToSendXOnXOff; break;
 				}
+				port.WriteTimeout = 2000;   // a device holding the line fails the command instead of hanging
 				port.Open();
 			}
 			catch (Exception)
@@ -379,7 +383,15 @@ namespace NativeBindings
 		{
 			m_Ticker?.Dispose();
 			m_Ticker = null;
-			m_Device?.Dispose();
+			try
+			{
+				m_Device?.Dispose();
+			}
+			catch (Exception e)
+			{
+				// a pulled USB serial adapter throws here
+				TraceLog.LogException(e);
+			}
 			m_Device = null;
 			m_Input = null;
 			m_Source = DeviceSources.SOURCE.SRC_OFFLINE;
@@ -539,6 +551,8 @@ namespace NativeBindings
 			var lines = new List<string>();
 			lock (m_Lock)
 			{
+				if (null == m_Input)
+					return;     // a tick queued before the input closed
 				DateTime now = DateTime.UtcNow;
 				Publish(IpcGroups.GROUPS.GRP_STATUS, IpcGrpSTATUS.SUB_STATUS_BAUDRATES, "B " + m_BytesRead * 8 + " " + m_BytesSent * 8);
 				m_BytesRead = m_BytesSent = 0;
@@ -751,9 +765,7 @@ namespace NativeBindings
 
 		internal void Destroy()
 		{
-			StopReader();
 			StopServer();
-			SaveNmeaRawData("", false);
 		}
 	}
 
