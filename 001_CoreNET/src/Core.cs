@@ -100,7 +100,8 @@ namespace CoreNET
         Bluetooth,
         TcpIp,
         External,
-        SendEcho
+        SendEcho,
+        SimuFile
     }
 
     public enum EIpcGroups

@@ -229,7 +229,9 @@ namespace GalleNia
             ushort portNr = (ushort)(3125 + termNr);
 
             m_NmeaServer = new IpcNMEAServer();
-            m_NmeaServer.StartServer(portNr);
+            // a renumbered terminal keeps its port: a new one takes the next free port
+            while (!m_NmeaServer.StartServer(portNr) && portNr < ushort.MaxValue)
+                portNr++;
             m_NmeaClient = new IpcNMEAClient();
             // The client connects to this terminal's own server over localhost. All data and
             // status reach this class through the events subscribed below.
@@ -719,7 +721,7 @@ namespace GalleNia
         private void OnIpcRawLineReceived(EDeviceSources dev, string data, bool wasBinary)
         {
             // no debugging console output
-            if (EDeviceSources.File != dev)
+            if (EDeviceSources.SimuFile != dev)
             {
                 UpdateRawLine(data, wasBinary);
             }

@@ -230,6 +230,37 @@ namespace CoreNET.Tests
 		}
 
 		[Fact]
+		public void TcpModeWithoutTimeoutConnects()
+		{
+			// as GalleNia's port dialog makes it (PortCfgModel.Save)
+			using var dev = new LoopbackDevice((r, s) => LoopbackDevice.Write(s, Sentences));
+			using var t = new Terminal();
+			Assert.True(t.Server.StartTcpIpReader(new TcpIpMode { HostName = "localhost", PortNr = dev.Port }, false));
+		}
+
+		[Fact]
+		public void CorruptedSentenceGoesOutRawOnly()
+		{
+			string bad = Sentences[0].Substring(0, Sentences[0].Length - 2) + "00";
+			string path = TempFile(string.Join("\r\n", Sentences[0], bad, Sentences[0]) + "\r\n");
+			using var t = new Terminal();
+			t.Server.StartFileReader(path, false, 18000);
+			Assert.NotNull(t.WaitFor("close File"));
+			Assert.Contains("raw File " + bad, t.Events);
+			Assert.Equal(2, t.Events.Count(e => e.StartsWith("GGA")));
+		}
+
+		[Fact]
+		public void LastLineWithoutLineEndArrivesBeforeClose()
+		{
+			string path = TempFile(Nmea("GPHDT,12.50,T") + "\r\n" + Nmea("GPHDT,14.50,T"));
+			using var t = new Terminal();
+			t.Server.StartFileReader(path, false, 18000);
+			Assert.NotNull(t.WaitFor("close File"));
+			Assert.Equal(new[] { "raw File " + Nmea("GPHDT,12.50,T"), "raw File " + Nmea("GPHDT,14.50,T") }, t.Raw);
+		}
+
+		[Fact]
 		public void CommandIsAcknowledged()
 		{
 			using var dev = new LoopbackDevice((r, s) => LoopbackDevice.Write(s, "OK " + r.ReadLine()));
@@ -409,6 +440,40 @@ namespace CoreNET.Tests
 			Assert.True(t.Server.DetectBoardOnConnect(defs));
 			Assert.True(t.Server.StartTcpIpReader(dev.Mode(), true));
 			Assert.True(null != t.WaitFor("board NovAtel OEM7", 6000), string.Join("\n", t.Events));
+		}
+
+		[Fact]
+		public void BoardDetectionGoesOnWhileTheDeviceStreams()
+		{
+			string defs = TempFile("Gallex X1|QUERY X1|X1 \nOEM7 board|QUERY BOARD|BOARD OEM7\n");
+			using var dev = new LoopbackDevice((r, s) =>
+			{
+				new Thread(() =>
+				{
+					try
+					{
+						while (true)
+						{
+							LoopbackDevice.Write(s, Sentences[0]);
+							Thread.Sleep(20);
+						}
+					}
+					catch (Exception)
+					{
+					}
+				}) { IsBackground = true }.Start();
+				string line;
+				while (null != (line = r.ReadLine()))
+				{
+					if ("QUERY BOARD" == line)
+						LoopbackDevice.Write(s, "BOARD OEM7 ready");
+				}
+			});
+			using var t = new Terminal(false);
+			t.Client.SetNotificiations(EIpcGroups.Command, IpcGrpCommand.SUB_CMD_BOARD_DETECTED);
+			t.Server.DetectBoardOnConnect(defs);
+			Assert.True(t.Server.StartTcpIpReader(dev.Mode(), true));
+			Assert.NotNull(t.WaitFor("board OEM7 board", 8000));
 		}
 
 		// a NovAtel INSSTDEV log (id 2051, zero body) with NovAtel's CRC-32

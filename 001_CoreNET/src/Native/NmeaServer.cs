@@ -249,8 +249,8 @@ namespace NativeBindings
 		}
 
 		/// <summary>
-		/// Connects within the mode's ConnectTimeout (ms) to its IP address or host name: with
-		/// preferIpAddress the address when one is set, otherwise the host name when one is set.
+		/// Connects within the mode's ConnectTimeout (ms; 0, never set, stands for 1000) to its IP address
+		/// or host name: with preferIpAddress the address when one is set, otherwise the host name when one is set.
 		/// </summary>
 		internal bool StartTcpIpReader(CTcpIpMode* mode, bool preferIpAddress)
 		{
@@ -258,7 +258,8 @@ namespace NativeBindings
 			char* pHost = NativeModule.TcpIpModeGetHostName(mode), pIp = NativeModule.TcpIpModeGetIpAddress(mode);
 			string host = null == pHost ? "" : new string(pHost), ip = null == pIp ? "" : new string(pIp);
 			string first = preferIpAddress ? ip : host, second = preferIpAddress ? host : ip;
-			Socket socket = Connect(first.Length > 0 ? first : second, NativeModule.TcpIpModeGetPortNr(mode), (int)NativeModule.TcpIpModeGetConnectTimeout(mode));
+			uint timeout = NativeModule.TcpIpModeGetConnectTimeout(mode);
+			Socket socket = Connect(first.Length > 0 ? first : second, NativeModule.TcpIpModeGetPortNr(mode), 0 == timeout ? 1000 : (int)timeout);
 			if (null == socket)
 			{
 				Publish(IpcGroups.GROUPS.GRP_STATUS, IpcGrpSTATUS.SUB_STATUS_INPUT_FAILED, "F " + (int)DeviceSources.SOURCE.SRC_TCPIP);
@@ -360,7 +361,12 @@ namespace NativeBindings
 						continue;
 					}
 					if (n <= 0 || m_Stopping)
+					{
+						// the input's last line may have no line end
+						if (0 == n && m_Pending.Count > 0 && 0 == FrameLength())
+							OnLine(src, 1u << ((int)src - 1), Encoding.Latin1.GetString(m_Pending.ToArray()));
 						break;
+					}
 					m_Running.Wait();
 					OnData(src, buf, n);
 					if (0 != bytesPerSec)
@@ -521,10 +527,13 @@ namespace NativeBindings
 			if (null == nmea)
 				return;
 			CNMEAString.NMEATYPE type = valrarixMsgInLayer.NMEAString_GetType(nmea);
+			bool valid = valrarixMsgInLayer.NMEAString_IsValid(nmea);
 			valrarixMsgInLayer.NMEAString_Delete(nmea);
 			lock (m_Lock)
 				m_LastSeen[type] = DateTime.UtcNow;
 			Publish(IpcGroups.GROUPS.GRP_NMEA, IpcGrpNMEA.SUB_NMEA_NMEA, "n " + line);
+			if (!valid)
+				return;     // a corrupted sentence goes out raw only
 			uint bit = 0;
 			switch (type)
 			{
@@ -679,6 +688,8 @@ namespace NativeBindings
 				if (DateTime.UtcNow > m_Cmd.Deadline)
 				{
 					DropCommand();
+					if (detect)
+						DetectNextBoard();
 				}
 				else if (null != c->expectBegin && line.StartsWith(new string(c->expectBegin), StringComparison.Ordinal)
 					&& (null == c->expectEnd || line.EndsWith(new string(c->expectEnd), StringComparison.Ordinal)))
