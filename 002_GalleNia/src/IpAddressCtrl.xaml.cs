@@ -119,7 +119,7 @@ namespace GalleNia
 
         private void CheckInput(TextBox txbActive, TextBox txtRight, TextCompositionEventArgs e)
         {
-            if (!char.IsDigit(Convert.ToChar(e.Text)))
+            if (e.Text.Length != 1 || !char.IsDigit(e.Text[0]))
             {
                 e.Handled = true;
                 SystemSounds.Beep.Play();

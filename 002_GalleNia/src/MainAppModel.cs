@@ -409,10 +409,11 @@ namespace GalleNia
                 }
             }
 
-            // A new list replaces the old one instead of being cleared. Callers that kept the
-            // previous PortList reference keep the old contents. Until the background read queued
-            // in the constructor has finished, PortList returns the empty list created there.
-            m_PortList = new List<PortInfo>();
+            // A new list is filled and then replaces the old one instead of clearing it, so
+            // PortList never shows a list still being filled. Callers that kept the previous
+            // PortList reference keep the old contents. Until the background read queued in the
+            // constructor has finished, PortList returns the empty list created there.
+            List<PortInfo> portList = new List<PortInfo>();
             Array.Sort(ports, StringComparer.InvariantCulture);
             for (i = 0; i < ports.Length; i++)
             {
@@ -430,7 +431,7 @@ namespace GalleNia
                 PortInfo pi = new PortInfo();
                 pi.Name = ports[i];
                 pi.Description = string.Empty;
-                m_PortList.Add(pi);
+                portList.Add(pi);
             }
 
             try
@@ -442,7 +443,7 @@ namespace GalleNia
                     foreach (ManagementBaseObject mbObj in ports2.Get())
                     {
                         string info = ((ManagementObject)mbObj)["Caption"].ToString().Trim();
-                        foreach (PortInfo pi in m_PortList)
+                        foreach (PortInfo pi in portList)
                         {
                             // Matching on the name plus ")" keeps COM1 from taking the caption of
                             // "(COM10)". Each port takes only the first caption that matches, and
@@ -462,6 +463,7 @@ namespace GalleNia
             {
             }
 
+            m_PortList = portList;
             return m_PortList;
         }
 
@@ -473,8 +475,8 @@ namespace GalleNia
             AppSettings st = Settings;
 
             // Reset before reading so that a colour removed from the settings takes effect on
-            // reload. Empty, "Black", or a value whose conversion throws NotSupportedException all
-            // leave the colour null.
+            // reload. Empty, "Black", or a value whose conversion throws NotSupportedException or
+            // FormatException (an unknown colour name) all leave the colour null.
             m_ColorGGA = null;
             string color = st.GGAColor;
             if (string.Empty != color && "Black" != color)
@@ -483,7 +485,7 @@ namespace GalleNia
                 {
                     m_ColorGGA = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
                 }
-                catch (NotSupportedException)
+                catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                 {
                 }
             }
@@ -496,7 +498,7 @@ namespace GalleNia
                 {
                     m_ColorGSA = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
                 }
-                catch (NotSupportedException)
+                catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                 {
                 }
             }
@@ -509,7 +511,7 @@ namespace GalleNia
                 {
                     m_ColorGST = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
                 }
-                catch (NotSupportedException)
+                catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                 {
                 }
             }
@@ -522,7 +524,7 @@ namespace GalleNia
                 {
                     m_ColorRMC = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
                 }
-                catch (NotSupportedException)
+                catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                 {
                 }
             }

@@ -126,8 +126,9 @@ namespace GalleNia
          int count = PdfTabCtrl.Items.Count;
          // With one tab the sender is ignored. With several, the tab is found through the button's
          // parent StackPanel, which must be the tab's Header.
+         // A file loaded into the first tab counts for ShowPdfView, so it does not ask again.
          if (1 == count)
-            LoadPdfFile(PdfTabCtrl.Items.GetItemAt(0) as TabItem);
+            m_IsPdfLoaded |= LoadPdfFile(PdfTabCtrl.Items.GetItemAt(0) as TabItem);
          else
          {
             Button button = sender as Button;

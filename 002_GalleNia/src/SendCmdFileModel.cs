@@ -18,6 +18,11 @@ namespace GalleNia {
         private List<string>            m_CmdList;
         private System.Timers.Timer     m_CmdTimer;
         /// <summary>
+        /// Taken by the timer and the ack handler, which run on different threads, so they handle
+        /// one command at a time.
+        /// </summary>
+        private readonly object         m_CmdLock = new object();
+        /// <summary>
         /// Zero-based index of the last command handled. SendNextCmd increments before use, so -1
         /// means nothing sent yet and a value equal to m_CmdList.Count ends the run.
         /// </summary>
@@ -60,8 +65,9 @@ namespace GalleNia {
 
         public override void Close() {
             // Unsubscribe first so the client no longer calls into this model once the dialog has
-            // closed.
+            // closed, and stop a run still going on, as the Stop button does.
             m_NmeaClient.OnDevCommandGotAck -= OnDevCommandGotAck;
+            DoStop(null);
 
             AppSettings settings = MainApp.AppModel?.Settings;
             if (settings != null) {
@@ -105,6 +111,10 @@ namespace GalleNia {
         /// </summary>
         private void SendCommands() {
             if (m_CmdList.Count > 0) {
+                // The timer of a run still going on is stopped, so it sends no more commands.
+                if (m_CmdTimer != null) {
+                    m_CmdTimer.Stop();
+                }
                 if (SingleCmdMode) {
                     m_CheckAck = false;
                 }
@@ -129,7 +139,9 @@ namespace GalleNia {
         }
 
         private void OnCommandTimer(object sender, ElapsedEventArgs e) {
-            SendNextCmd();
+            lock (m_CmdLock) {
+                SendNextCmd();
+            }
         }
 
         /// <summary>
@@ -241,15 +253,18 @@ namespace GalleNia {
         // -- eventhandler -------------------------
 
         private void OnDevCommandGotAck(DeviceCommand cmd) {
-            // Acks drive the sequence only in timed mode with an Acknowledge text set. Stopping
-            // the timer first keeps the pending wait from sending a second command.
-            if (!SingleCmdMode && !string.IsNullOrWhiteSpace(Acknowledge)) {
-                if (m_CmdTimer != null) {
-                    m_CmdTimer.Stop();
-                }
+            // Acks drive the sequence only while a timed run started with an Acknowledge text
+            // waits on its running timer. Stopping the timer first keeps the pending wait from
+            // sending a second command.
+            if (m_CheckAck) {
+                lock (m_CmdLock) {
+                    if (m_CmdTimer != null && m_CmdTimer.Enabled) {
+                        m_CmdTimer.Stop();
 
-                TraceLog.LogDebug("ACK: SendNextCMD");
-                SendNextCmd();
+                        TraceLog.LogDebug("ACK: SendNextCMD");
+                        SendNextCmd();
+                    }
+                }
             }
         }
         

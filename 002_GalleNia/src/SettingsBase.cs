@@ -200,11 +200,11 @@ namespace GalleNia
             // it is possible that the XML doc is not complete because of older version
             // we need to substitute missing nodes (or all) with the default value
             XmlNode node = m_XmlDoc.SelectSingleNode(nodeName);
-            // Here the default applies only when the node is missing. Existing text, even empty
-            // text, is passed to NumFormat.ParseDouble.
-            if (node != null)
+            // As in the other getters, a missing node or empty or unparsable text yields the
+            // default; the text is read with NumFormat's invariant provider.
+            if ((node == null) || !double.TryParse(node.InnerText, System.Globalization.NumberStyles.Any, NumFormat.NumFmtProvider, out dVal))
             {
-                dVal = NumFormat.ParseDouble(node.InnerText);
+                dVal = defaultValue;
             }
             return dVal;
         }

@@ -165,8 +165,15 @@ namespace GalleNia
 
             if (m_SingletonMutex == null && !running)
             {
-                // create global mutex
-                m_SingletonMutex = new Mutex(true, @"Global\de.fenranor.evvozo.terminal.V1");
+                // create global mutex; an instance started at the same moment may have created
+                // it first, and then this one does not own it and counts as the second.
+                m_SingletonMutex = new Mutex(true, @"Global\de.fenranor.evvozo.terminal.V1", out bool createdNew);
+                if (!createdNew)
+                {
+                    running = true;
+                    m_SingletonMutex.Close();
+                    m_SingletonMutex = null;
+                }
             }
 
             return running;
@@ -221,6 +228,9 @@ namespace GalleNia
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, GalleNia.Properties.Resources.APP_TITLE);
+                // Without a window the application would not end by itself and would keep the
+                // single-instance mutex.
+                Shutdown();
             }
         }
 

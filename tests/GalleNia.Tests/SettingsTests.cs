@@ -25,5 +25,23 @@ namespace GalleNia.Tests
             Assert.Equal(10, speed);                                           // 250 is out of range
             Assert.True(replay);
         }
+
+        class DoubleSettings : SettingsBase
+        {
+            public double Read(string text)
+            {
+                SetStringValue("SETTINGS/SPEED", text);
+                return GetDoubleValue("SETTINGS/SPEED", 2.5);
+            }
+        }
+
+        [Fact]
+        public void DoubleValueFallsBackToTheDefaultOnEmptyOrMalformedText()
+        {
+            var settings = new DoubleSettings();
+            Assert.Equal(1.25, settings.Read("1.25"));
+            Assert.Equal(2.5, settings.Read(""));
+            Assert.Equal(2.5, settings.Read("fast"));
+        }
     }
 }
